@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemyBulletDamage : MonoBehaviour {
+
+    public double damage = 1;
+}

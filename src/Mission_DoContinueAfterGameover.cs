@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class Mission_DoContinueAfterGameover : challengeImplementation 
+{
+    public static Mission_DoContinueAfterGameover instance;
+
+    public Mission_DoContinueAfterGameover()
+    {
+    }
+
+    void reward()
+    {
+    }
+
+    void manualReward()
+    {
+    }
+
+    public void addChVal(float val)
+    {
+        increase(val);
+
+        calculatePercentage(new reward(reward), new manualReward(manualReward));
+    }
+
+    /// <summary>
+    /// true = success
+    /// </summary>
+    public static bool Static_addChVal(float val)
+    {
+        if (instance != null)
+        {
+            instance.addChVal(val);
+            return true;
+        }
+        return false;
+    }
+
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void OnDestroy()
+    {
+        instance = null;
+    }
+}

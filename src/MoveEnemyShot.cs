@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class MoveEnemyShot : MonoBehaviour
+{
+	public float speed = 10f;
+
+	private float tmpDist;
+
+	private Vector3 movedPosition;
+
+	private void FixedUpdate()
+	{
+		tmpDist = speed * Time.fixedDeltaTime;
+		moveBullet(tmpDist);
+	}
+
+	private void moveBullet(float relPos)
+	{
+		movedPosition = base.transform.position;
+		movedPosition.x -= relPos;
+		base.transform.position = movedPosition;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlaneConfiguration : MonoBehaviour
+{
+	public string planeName = "Plane_XY";
+}

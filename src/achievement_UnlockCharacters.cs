@@ -1,0 +1,37 @@
+using UnityEngine;
+using System.Collections;
+
+public class achievement_UnlockCharacters : ingameAchievement {
+
+	public static achievement_UnlockCharacters instance;
+	public int trackedValue;
+	// Use this for initialization
+	void Awake () {
+		instance = this;
+		init();
+		StartCoroutine (cyclicTest ());
+		trackedValue = __actualAchievementProgress;
+	}
+	
+	public void addAchievementValue(int cnt){
+		trackedValue += cnt;
+	}
+	
+	public static bool static_addAchievementValue(int cnt){
+		if(instance != null){
+			instance.addAchievementValue(cnt);
+			return true;
+		}
+		return false;
+	}
+	
+	IEnumerator cyclicTest(){
+		while(true){
+			yield return new WaitForSeconds(1f);
+			trackedValue = playerCryptoManager.instance.splitUnlocks.Length-1;
+			if(trackedValue > __actualAchievementProgress){
+				setProgress(trackedValue);
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class challenge_powerUp3diff : challengeImplementation
+{
+
+}

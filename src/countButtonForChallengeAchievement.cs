@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class countButtonForChallengeAchievement : MonoBehaviour {
+
+	public void countForChallengeAchievement(){
+		achievement_compl_daily_challenges.static_addAchievementValue(1);
+	}
+}

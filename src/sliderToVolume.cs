@@ -1,0 +1,19 @@
+/*
+ * Maps the slider value to AudioListener.volume by dividing by the slider maximum. Value 5 on a
+ * 0–10 slider sets the volume to 0.5.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class sliderToVolume : MonoBehaviour {
+
+    public Slider volumeSlider;
+
+    public void setVolume(float value)
+    {
+        float tmpVolume = 0;
+
+        tmpVolume = value / volumeSlider.maxValue;
+        AudioListener.volume = tmpVolume;
+    }
+}
