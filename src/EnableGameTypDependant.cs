@@ -18,7 +18,7 @@ public class EnableGameTypDependant : MonoBehaviour {
         }
         if (GameTypDependency == gameTypDependency.normalModeOnly)
         {
-            if (GameTypeManager.mode == GameTypeManager.gameType.normalMode)
+            if (GameTypeManager.mode == GameTypeManager.gameType.normal)
             {
                 allowed = true;
             }

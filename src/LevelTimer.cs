@@ -53,8 +53,8 @@ public class LevelTimer : MonoBehaviour {
         pm.playerSpeed = levelTimeSegments[0].playerSpeed;
 
 
-        // if mode is story
-        if (GameTypeManager.mode == GameTypeManager.gameType.story)
+        // if mode is normal
+        if (GameTypeManager.mode == GameTypeManager.gameType.normal)
         {
             StartCoroutine(eventWorker());
             StartCoroutine(levelTimecounter());

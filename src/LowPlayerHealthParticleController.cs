@@ -23,7 +23,7 @@ public class LowPlayerHealthParticleController : MonoBehaviour {
 	void Update() {
 		if (ph != null) {
 
-			percentage = ph.health / ph.maxHealth;
+			percentage = (float)(ph.health / ph.maxHealth);
 
 			if (percentage <= hpLimit)
 				play = true;

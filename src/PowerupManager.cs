@@ -127,7 +127,7 @@ public class PowerupManager : MonoBehaviour {
 		ps = planeStats.instance;
 		// Start runs after every Awake, so planeStats.instance is expected to be set by now. The
 		// bonus is read only here, so it stays fixed for the lifetime of this component.
-		__powerUpUpgradeTime = ps.getPowerupDuration ();
+		__powerUpUpgradeTime = (float)ps.getPowerupDuration ();
 	}
 	
 	void OnTriggerEnter(Collider other)

@@ -29,7 +29,7 @@ public class ShowRarity : MonoBehaviour
 	
 	public void setSeldomDisplay(CharacterConfig.charType ct)
 	{
-		if(ct == CharacterConfig.charType.common)
+		if(ct == CharacterConfig.charType.normal)
 		{
 			RarityValue.text = CommonText.text;
 			

@@ -70,7 +70,7 @@ public class SideScrollSpawner : MonoBehaviour {
 			{
 				rightMode= true;
 			}	
-			if(spawnModeDependency== gameTypDependency.normalModeOnly && GameTypeManager.mode == GameTypeManager.gameType.normalMode)
+			if(spawnModeDependency== gameTypDependency.normalModeOnly && GameTypeManager.mode == GameTypeManager.gameType.normal)
 			{
 				rightMode= true;
 			}			

@@ -77,7 +77,7 @@ public class TSLotterieManager : MonoBehaviour {
 		foreach(GameObject go in __characters) {
 			cc = go.GetComponent<CharacterConfig> ();
 			if (cc.lotterieWinnable) {
-				if (cc.type == CharacterConfig.charType.common) {
+				if (cc.type == CharacterConfig.charType.normal) {
 					common++;
 				} else {
 					rare++;
@@ -93,7 +93,7 @@ public class TSLotterieManager : MonoBehaviour {
 		foreach(GameObject go in __characters) {
 			cc = go.GetComponent<CharacterConfig> ();
 			if (cc.lotterieWinnable) {
-				if (cc.type == CharacterConfig.charType.common) {
+				if (cc.type == CharacterConfig.charType.normal) {
 					__commonPrefabs [common] = __characters [counter];
 					common++;
 				} else {
@@ -157,7 +157,7 @@ public class TSLotterieManager : MonoBehaviour {
 	void setSeldomDisplayColorAndName(CharacterConfig cc) {
 		if (seldomDisplay != null) {
 			foreach(UnityEngine.UI.Image img in seldomDisplay) {
-				if (cc.type == CharacterConfig.charType.common) {
+				if (cc.type == CharacterConfig.charType.normal) {
 					img.color = ColorNormal;
 				}
 				if(cc.type == CharacterConfig.charType.seldom) {
@@ -178,7 +178,7 @@ public class TSLotterieManager : MonoBehaviour {
 		sr.setSeldomDisplay (cc.type);
 		if (coloredText != null) {
 			foreach(UnityEngine.UI.Text ui_text in coloredText) {
-				if (cc.type == CharacterConfig.charType.common) {
+				if (cc.type == CharacterConfig.charType.normal) {
 					ui_text.color = ColorNormal;
 				}
 				if(cc.type == CharacterConfig.charType.seldom) {

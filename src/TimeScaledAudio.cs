@@ -24,7 +24,7 @@ public class TimeScaledAudio : MonoBehaviour {
 		if (Time.timeScale > deactivationLimit) {
 			if (!activeState) {
 				aSource.enabled = true;
-				if (GameStateManager.instance.gameState != default(GameStateManager.GameState)) {
+				if (GameStateManager.instance.gameState != default(GameStateManager.gState)) {
 					aSource.Play ();
 				}
 			}

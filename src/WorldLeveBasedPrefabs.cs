@@ -41,7 +41,7 @@ public class WorldLeveBasedPrefabs : MonoBehaviour
 
     private void Start()
     {
-        if (GameTypeManager.mode == GameTypeManager.gameType.normalMode)
+        if (GameTypeManager.mode == GameTypeManager.gameType.normal)
         {
             glm = GameLevelManager.instance;
             __gameLevel = GameLevelManager.GameLevel;
