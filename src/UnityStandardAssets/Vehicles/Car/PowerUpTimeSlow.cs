@@ -225,6 +225,24 @@ namespace UnityStandardAssets.Vehicles.Car
 
         public void externalTimeslow()
         {
+            realDuration = DurationOfTimeSlow * GameSpeedOnTimeSlow;
+
+            if (timeSlowIsStacking == false)
+            {
+                __timeSlowTimeLeft = realDuration;
+            }
+            else
+            {
+                __timeSlowTimeLeft += realDuration;
+            }
+            __timeSlowActive = true;
+            __lerpToFast = false;
+            __externalTriggered = true;
+
+            if (activateOnTimeSlow != null)
+            {
+                activateOnTimeSlow.SetActive(true);
+            }
         }
 
         //Pauser
