@@ -67,8 +67,8 @@ public class backgroundMusic : MonoBehaviour {
 
 		actualSource.volume = maxVolume;
 
-		StartCoroutine(multimediaTimer ());
 		songDuration = _audioSources[actualIndex].clip.length;
+		StartCoroutine(multimediaTimer ());
 		actualSource.Play();
 		if (loopSong == true) {
 			actualSource.loop = true;
