@@ -102,6 +102,7 @@ public class lotterieManager : MonoBehaviour
 
     void actualizeUI()
     { 
+        coinValue.text = df.instance.toString(actCoins);
     }
 
     private void setButtonStateWhileLotterie(bool state)
@@ -218,8 +219,11 @@ public class lotterieManager : MonoBehaviour
 
     void enableNextLotterie()
     {
+        __MassSwipeLotterieDone = false;
         actualizeUI();
         setButtonStateWhileLotterie(true);
+        startLotterieButton.interactable = true;
+        setButtonAnimator(true);
 
         if (__testLotterieLoop)
         {
