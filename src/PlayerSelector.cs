@@ -597,7 +597,7 @@ public class PlayerSelector : MonoBehaviour
         setSelectionToCenter(name, true);
         if (ret)
         {
-            PlayerPrefs.SetString(characterList.selectionKey, name);
+            SecurePlayerPrefs.SetString(characterList.selectionKey, name);
         }
         if (go != null)
         {
