@@ -25,5 +25,8 @@ public class BossSpawner : MonoBehaviour {
 		} else {
 			Debug.LogError ("EnemyMovement em = boss.GetComponent<EnemyMovement> ();");
 		}
+		if (ShowBossHP.instance != null) {
+			ShowBossHP.instance.setEnemyHealth (boss.GetComponent<EnemyHealth> ());
+		}
 	}
 }
