@@ -106,4 +106,30 @@ public class BossTests : EngineTest
         Assert.Contains(all, b => b.damage == 4.0);
         Assert.Empty(Loop.Errors);
     }
+
+    [Fact]
+    public void R6_a_boss_fight_starts_only_from_waiting_for_boss_and_the_bar_shows_hp_only_during_it()
+    {
+        BuildBossLevel();
+        level.gameState.triggerBossFight();
+        level.gameState.triggerStart();
+        level.gameState.triggerBossFight();
+        Assert.Equal(GameStateManager.gState.flyingAround, level.gameState.gameState);
+        Assert.Null(GameObject.FindGameObjectWithTag("Boss"));
+
+        level.gameState.triggerWaitingForBoss();
+        level.gameState.triggerBossFight();
+        level.gameState.triggerBossFight();
+        Loop.Frame();
+        Assert.Single(GameObject.FindGameObjectsWithTag("Boss"));
+        Assert.NotEqual("", hpText.text);
+
+        level.gameState.triggerWin();
+        GameObject.FindGameObjectWithTag("Boss").GetComponent<EnemyHealth>().damage_perc(0.5);
+        Loop.Frame();
+        Assert.Equal(GameStateManager.gState.levelClear, level.gameState.gameState);
+        Assert.Equal("", hpText.text);
+        Assert.Equal(0.5f, bar.size, 3);
+        Assert.Empty(Loop.Errors);
+    }
 }
