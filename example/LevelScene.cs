@@ -28,6 +28,7 @@ public class LevelScene
         s.managers.SetActive(false);
         s.managers.AddComponent<GameLevelManager>();
         s.managers.AddComponent<CoinBank>();
+        s.managers.AddComponent<EnergyCoreBank>();
         s.managers.AddComponent<GameTypeManager>().GameTypePreset = GameTypeManager.gameType.normal;
         s.managers.AddComponent<GarbageTag>();
         s.pause = s.managers.AddComponent<PauseScript>();

@@ -59,6 +59,7 @@ public class MenuScene
         s.managers.SetActive(false);
         s.managers.AddComponent<CoinBank>();
         s.managers.AddComponent<KeyBank>();
+        s.managers.AddComponent<EnergyCoreBank>();
         s.managers.AddComponent<df>();
         s.managers.AddComponent<GameLevelManager>();
         characterList characters = s.managers.AddComponent<characterList>();
