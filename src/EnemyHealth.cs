@@ -57,6 +57,11 @@ public class EnemyHealth : MonoBehaviour {
         __health-=dmg;
         __healthPercentage = __health/__startHealth; 
 
+        enemyManageHealthbarDamagetext hd = GetComponentInChildren<enemyManageHealthbarDamagetext>();
+        if(hd!=null){
+            hd.setDamage(dmg, __health <= 0, isCrit);
+        }
+
         if(__health <= 0 && !__imKilled){
             GameObject tmpExp = Instantiate(explosionParticles);
             tmpExp.transform.position = transform.position;          //set particle to transform position
