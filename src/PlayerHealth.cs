@@ -67,6 +67,15 @@ public class PlayerHealth : MonoBehaviour
 	{
 		if (other.gameObject.tag == "Enemy")
 		{
+			ebh = other.gameObject.GetComponent<EnemyBulletHealth>();
+
+			if (ebh != null)
+			{
+				damage(other.gameObject.GetComponent<EnemyBulletDamage>().damage);
+				ebh.damage();
+				return;
+			}
+
 			td = other.gameObject.GetComponent<Triggerdamage>();
 
 			if (!td.wasExec())
