@@ -38,7 +38,11 @@ namespace UnityStandIn
 
         public static void Reset()
         {
-            foreach (GameObject go in SceneObjects()) go.destroyed = true;
+            foreach (GameObject go in SceneObjects())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;   // stale static instances compare null
+            }
             scene.Clear();
             destroys.Clear();
             Coroutines.Clear();
