@@ -190,27 +190,7 @@ namespace UnityStandardAssets.Vehicles.Car
             {
                 if (collider.gameObject.tag == "Explosion")
                 {
-                    // Example: 10 real seconds at 0.5 speed become 5 scaled seconds, which last 10
-                    // real seconds.
-                    realDuration = DurationOfTimeSlow * GameSpeedOnTimeSlow;
-
-                    if (timeSlowIsStacking == false)
-                    {
-                        __timeSlowTimeLeft = realDuration;
-                    }
-                    else
-                    {
-                        __timeSlowTimeLeft += realDuration;
-                    }
-                    __timeSlowActive = true;
-                    // Cancels any recovery in progress, so a new pickup returns straight to slow
-                    // motion.
-                    __lerpToFast = false;
-
-                    if (activateOnTimeSlow != null)
-                    {
-                        activateOnTimeSlow.SetActive(true);
-                    }
+                    startTimeslow();
 
                     if (TimeSlowCollectPrefab != null)
                     {
@@ -225,6 +205,14 @@ namespace UnityStandardAssets.Vehicles.Car
 
         public void externalTimeslow()
         {
+            startTimeslow();
+            __externalTriggered = true;
+        }
+
+        void startTimeslow()
+        {
+            // Example: 10 real seconds at 0.5 speed become 5 scaled seconds, which last 10
+            // real seconds.
             realDuration = DurationOfTimeSlow * GameSpeedOnTimeSlow;
 
             if (timeSlowIsStacking == false)
@@ -236,8 +224,9 @@ namespace UnityStandardAssets.Vehicles.Car
                 __timeSlowTimeLeft += realDuration;
             }
             __timeSlowActive = true;
+            // Cancels any recovery in progress, so a new pickup returns straight to slow
+            // motion.
             __lerpToFast = false;
-            __externalTriggered = true;
 
             if (activateOnTimeSlow != null)
             {
