@@ -36,7 +36,7 @@ public class df : MonoBehaviour
         {
             if (units != null)
             {
-                if (exponent > 0 && exponent < units.Length)
+                if (exponent > 0 && exponent <= units.Length)
                 {
                     ending = units[exponent - 1];
                 }
