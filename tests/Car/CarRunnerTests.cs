@@ -59,6 +59,12 @@ public class CarRunnerTests : EngineTest
         Assert.Equal(Z(s), s.camRig.transform.position.z, 3);
         Assert.InRange(int.Parse(s.scoreText.text), (int)(Z(s) * 0.1f) - 1, (int)(Z(s) * 0.1f));
 
+        Input.SetKey(KeyCode.LeftArrow, true);               // the steering axis changes lane too, once
+        Loop.Run(3f);
+        Input.SetKey(KeyCode.LeftArrow, false);
+        Assert.InRange(X(s), L - 0.6f, L + 0.6f);
+        Assert.Equal(-1f, s.lanes.steerNormated);
+
         float z0 = Z(s);
         int points0 = s.score.i_x;
         s.score.activateMultiplier();

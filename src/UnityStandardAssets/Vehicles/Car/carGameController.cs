@@ -287,13 +287,15 @@ namespace UnityStandardAssets.Vehicles.Car
 			
 			if(driveEnable)
 			{
-				if(h > 0.1f)
+				if(h > 0.1f && left)
 				{
 					left = false;
+					OnChangeSpur.Invoke();
 				}
-				if(h < -0.1f)
+				if(h < -0.1f && !left)
 				{
 					left = true;
+					OnChangeSpur.Invoke();
 				}
 				
 				if(click)
