@@ -222,6 +222,8 @@ public class DrillManager : MonoBehaviour
         if (__drillAcceleration < minAcceleration) __drillAcceleration = minAcceleration;
         if (__drillAcceleration > maxAcceleration) __drillAcceleration = maxAcceleration;
 
+        //adjust Drilldrive
+        __drillSpeed += __drillAcceleration * Time.fixedDeltaTime;
         if(__drillSpeed < __minDrillSpeed) __drillSpeed = __minDrillSpeed;
 
         if(__drillSpeed > 1)
@@ -237,8 +239,6 @@ public class DrillManager : MonoBehaviour
         float rangeStart = (__optRangeCenter - 0.5f) / (1 - optRange) + 0.5f;
         optRangeScrollbar.value = rangeStart;
 
-        //adjust Drilldrive
-        __drillSpeed += __drillAcceleration * Time.fixedDeltaTime;
         tapBarSlider.value = __drillSpeed;
 
         //adjust sound

@@ -327,7 +327,11 @@ public class DrillStatsButtons : MonoBehaviour
             ds.recalculateAll();
             ds.saveAll();
             actualizeAll();
-            achievement_upgradeMining.static_addAchievementValue(1);
+            // Counted once: directly when the achievement is in the scene, else pending for its next start.
+            if (!achievement_upgradeMining.static_addAchievementValue(1))
+            {
+                globalCryptoKeyManager.increaseIntValue(globalCryptoKeyManager.achievementsKey_trackDrillUpgrades);
+            }
             Mission_UpgradeMining.Static_addChVal(1f);
 
             Mission_UpgradeValue_Collector.sAddValue(cm);
@@ -335,8 +339,6 @@ public class DrillStatsButtons : MonoBehaviour
             {
                 Mission_MaxValue_Collector.sAddValue(cm);
             }
-            globalCryptoKeyManager.increaseIntValue(globalCryptoKeyManager.achievementsKey_trackDrillUpgrades);
-
             GoogleLeaderboardValueCounter.increaseCount("miningUpgradeCounter");
             return true;
         }

@@ -156,7 +156,11 @@ public class planeStatsButtons : MonoBehaviour
             actualizeAll();
 
             //Missions and achievements            
-            achievement_UpgradeShip.static_addAchievementValue(1);
+            // Counted once: directly when the achievement is in the scene, else pending for its next start.
+            if (!achievement_UpgradeShip.static_addAchievementValue(1))
+            {
+                globalCryptoKeyManager.increaseIntValue(globalCryptoKeyManager.achievementsKey_trackShipUpgrade);
+            }
             Mission_UpgradeShip.Static_addChVal(1);
             Mission_UpgradeValue_Collector.sAddValue(cm);
             // actualizeAll has just recomputed __maxOut from the new sublevel, so this counts the
@@ -166,7 +170,6 @@ public class planeStatsButtons : MonoBehaviour
             {
                 Mission_MaxValue_Collector.sAddValue(cm);
             }
-            globalCryptoKeyManager.increaseIntValue(globalCryptoKeyManager.achievementsKey_trackShipUpgrade);
             GoogleLeaderboardValueCounter.increaseCount("shipUpgradeCounter");
 
             return true;

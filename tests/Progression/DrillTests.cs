@@ -28,6 +28,8 @@ public class DrillTests : EngineTest
         Mission_multibleDrills mission = s.Mission<Mission_multibleDrills>(3);
         s.Activate();
         DrillManager drill = s.drillManager;
+        Loop.Run(9f);   // idle: the drill rests at its minimum speed and keeps its progress
+        Assert.Equal(0f, drill.__progressIncrement);
 
         TapAlong(drill, 3f);
         Assert.Equal(0, CoinBank.getCoins());
@@ -128,6 +130,7 @@ public class DrillTests : EngineTest
     {
         MenuScene s = MenuScene.Build();
         Mission_MoveMiningPlace mission = s.Mission<Mission_MoveMiningPlace>(1);
+        achievement_upgradeMining achievement = s.Achievement<achievement_upgradeMining>(new[] { 3 }, new[] { 5 });
         CoinBank.addCoins(150);
         GameLevelManager.save(30);
         s.Activate();
@@ -144,6 +147,8 @@ public class DrillTests : EngineTest
         Assert.Equal("150 ", s.headValue.text);
         Assert.Equal("Head1(Clone)", s.headSpot.__spawnedElement.name);
         Assert.Equal(1, SecurePlayerPrefs.GetInt("miningUpgradeCounter"));
+        Loop.Run(1.1f);
+        Assert.Equal(1, achievement.trackedValue);   // counted once, not again by the pending pick-up
 
         Assert.True(s.relocateButton.interactable);   // world level 30 reached
         s.relocateButton.onClick.Invoke();

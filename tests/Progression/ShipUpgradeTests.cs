@@ -46,6 +46,8 @@ public class ShipUpgradeTests : EngineTest
         Assert.Equal("150 ", s.healthCost.text);   // sublevel costs grow by 1.5 per ship level
         Assert.Equal("Ship2", s.planeName.text);
         Assert.Equal("Ship2", s.marker.__spawnedElement.GetComponent<PlaneConfiguration>().planeName);
+        Loop.Run(1.1f);   // the achievement's pending pick-up adds nothing more
+        Assert.Equal(1, achievement.trackedValue);
         Assert.Empty(Loop.Errors);
     }
 
@@ -71,6 +73,8 @@ public class ShipUpgradeTests : EngineTest
         Assert.False(s.healthButton.gameObject.activeSelf);
         Assert.True(s.maxHealth.activeSelf);
         Assert.Equal(2480, s.plane.__nextPlaneUpgradeCost);
+        // no upgrade achievement in this scene: both upgrades wait for its next start
+        Assert.Equal(2, globalCryptoKeyManager.getIntValue(globalCryptoKeyManager.achievementsKey_trackShipUpgrade));
         Assert.Equal("2.48 e1", s.planeLevelCost.text);
 
         Assert.False(s.planeLevelButton.interactable);
