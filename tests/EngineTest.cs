@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using UnityStandIn;
@@ -24,11 +25,15 @@ public abstract class EngineTest
     }
 
     /// <summary>A scene object built inactive, so that its fields can be set before Awake, as a scene file would.</summary>
-    protected static GameObject Inactive(string name, string tag = null)
+    internal static GameObject Inactive(string name, string tag = null)
     {
         var go = new GameObject(name);
         go.SetActive(false);
         if (tag != null) go.tag = tag;
         return go;
     }
+
+    protected static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
+
+    protected static int Named(string name) { return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
 }

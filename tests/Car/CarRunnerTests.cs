@@ -11,12 +11,11 @@ public class CarRunnerTests : EngineTest
 
     static float X(CarScene s) { return s.player.transform.position.x; }
     static float Z(CarScene s) { return s.player.transform.position.z; }
-    static int Named(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
 
     /// <summary>A pickup of the given tag (a trigger) on the road at `position`.</summary>
     static GameObject Pickup(string tag, Vector3 position)
     {
-        GameObject go = CarScene.Inactive(tag + "Pickup", tag);
+        GameObject go = Inactive(tag + "Pickup", tag);
         go.transform.position = position;
         go.AddComponent<BoxCollider>().isTrigger = true;
         go.SetActive(true);
@@ -288,8 +287,8 @@ public class CarRunnerTests : EngineTest
     {
         CarScene s = CarScene.Build();                       // the car waits beside the event
         Loop.Frames(2);
-        GameObject segment = CarScene.Inactive("RoadSegment");
-        GameObject button = CarScene.Inactive("EventButton", "EventButton");
+        GameObject segment = Inactive("RoadSegment");
+        GameObject button = Inactive("EventButton", "EventButton");
         button.transform.SetParent(segment.transform);
         button.transform.position = new Vector3(8f, 1f, Z(s) + 20f);
         button.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
@@ -304,7 +303,7 @@ public class CarRunnerTests : EngineTest
         Assert.True(button.activeSelf);                      // shown by the segment's roll
 
         GameObject traffic = CarScene.Traffic(new Vector3(-6f, 0f, 8f));
-        GameObject camObj = CarScene.Inactive("TapCam");
+        GameObject camObj = Inactive("TapCam");
         camObj.transform.position = new Vector3(8f, 1f, Z(s));
         Camera cam = camObj.AddComponent<Camera>();
         camObj.AddComponent<clickRaycaster>().my_camera = cam;
@@ -347,10 +346,10 @@ public class CarRunnerTests : EngineTest
         trigger.transform.SetParent(s.player.transform, false);
         trigger.AddComponent<BoxCollider>().isTrigger = true;
 
-        GameObject zone = CarScene.Inactive("EventZone");
+        GameObject zone = Inactive("EventZone");
         zone.transform.position = new Vector3(L, 0f, Z(s) + 15f);
         zone.AddComponent<BoxCollider>().isTrigger = true;
-        GameObject button = CarScene.Inactive("EventButton", "EventButton");
+        GameObject button = Inactive("EventButton", "EventButton");
         button.transform.position = new Vector3(L, 0f, Z(s) + 45f);
         button.AddComponent<BoxCollider>().isTrigger = true;
         var anim = button.AddComponent<Animator>();

@@ -38,18 +38,18 @@ public class CarScene
     {
         var s = new CarScene();
 
-        s.scripts = Inactive("Scripts", "scripts");
+        s.scripts = EngineTest.Inactive("Scripts", "scripts");
         s.scripts.AddComponent<GarbageTag>();
         var shakeTarget = new GameObject("ShakeTarget");
         shakeTarget.transform.SetParent(s.scripts.transform);
         s.shake = s.scripts.AddComponent<screenShake>();
         s.shake.shakeTarget = shakeTarget;
 
-        s.camRig = Inactive("GameCam", "GameCam");
+        s.camRig = EngineTest.Inactive("GameCam", "GameCam");
         s.camRig.transform.position = new Vector3(0f, 5f, -7.5f);
         s.cam = s.camRig.AddComponent<AutoCamRoadRush>();
 
-        s.player = Inactive("Player", "Player");
+        s.player = EngineTest.Inactive("Player", "Player");
         s.player.AddComponent<Rigidbody>();
         s.player.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 4f);
         s.car = s.player.AddComponent<CarController>();
@@ -103,7 +103,7 @@ public class CarScene
         s.sound = engineObj.AddComponent<SoundOnDriveEnabled>();
         s.engineFx = new GameObject("DrivingFx");
 
-        s.ui = Inactive("UI");
+        s.ui = EngineTest.Inactive("UI");
         s.ui.AddComponent<Canvas>();
         s.startFx = new GameObject("StartFx");
         s.startFx.SetActive(false);
@@ -144,7 +144,7 @@ public class CarScene
     /// <summary>Traffic: a car on the road at `position`, driven by moveScriptXYZ, with the given tag.</summary>
     public static GameObject Traffic(Vector3 position, string tag = "Obstacle", float speed = 0f)
     {
-        GameObject go = Inactive("Traffic", tag);
+        GameObject go = EngineTest.Inactive("Traffic", tag);
         go.transform.position = position;
         var rb = go.AddComponent<Rigidbody>();
         rb.constraints = RigidbodyConstraints.FreezeAll;
@@ -154,14 +154,6 @@ public class CarScene
         move.direction = new Vector3(0f, 0f, 1f);
         go.AddComponent<isExecuted>();
         go.SetActive(true);
-        return go;
-    }
-
-    public static GameObject Inactive(string name, string tag = null)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        if (tag != null) go.tag = tag;
         return go;
     }
 }

@@ -7,8 +7,6 @@ using Xunit;
 // The car runner's showroom and car bodies (C5) and its traffic (C6).
 public class ShowroomTrafficTests : EngineTest
 {
-    static int Named(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
-
     static GameObject Body(string name, float maxSpeed, float maxBoostSpeed, bool skid)
     {
         GameObject car = Loop.Prefab(name);
@@ -32,7 +30,7 @@ public class ShowroomTrafficTests : EngineTest
 
     static carBodyManager Manager(params carBodyManager.CarPools[] pools)
     {
-        GameObject go = CarScene.Inactive("CarBodies");
+        GameObject go = Inactive("CarBodies");
         carBodyManager manager = go.AddComponent<carBodyManager>();
         manager.skyCarPool = pools;
         return manager;
@@ -47,7 +45,7 @@ public class ShowroomTrafficTests : EngineTest
             cars[i] = new GameObject("Showcar" + i);
             cars[i].transform.position = new Vector3(10f * i, 0f, 0f);
         }
-        GameObject showroom = CarScene.Inactive("Showroom");
+        GameObject showroom = Inactive("Showroom");
         buyCarScript buy = showroom.AddComponent<buyCarScript>();
         buy.cars = cars;
         Camera selectCam = new GameObject("CarSelectCam").AddComponent<Camera>();

@@ -13,8 +13,6 @@ using Xunit;
 
 public class ServicesTests : EngineTest
 {
-    static T UI<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
-
     static string CaptureLog(Action act)
     {
         TextWriter old = Console.Out;
@@ -32,10 +30,10 @@ public class ServicesTests : EngineTest
         new GameObject("Banks").AddComponent<KeyBank>();
         GameObject go = Inactive("Shop");
         var shop = go.AddComponent<KeyPurchaser>();
-        b500 = shop.k500Button = UI<Button>("500");
-        b1500 = shop.k1500Button = UI<Button>("1500");
-        price500 = shop.k500ButtonPrice = UI<Text>("500 price");
-        shop.k1500ButtonPrice = UI<Text>("1500 price");
+        b500 = shop.k500Button = Add<Button>("500");
+        b1500 = shop.k1500Button = Add<Button>("1500");
+        price500 = shop.k500ButtonPrice = Add<Text>("500 price");
+        shop.k1500ButtonPrice = Add<Text>("1500 price");
         b500.interactable = b1500.interactable = false;
         b500.onClick.AddListener(shop.BuyConsumable500Keys);
         b1500.onClick.AddListener(shop.BuyConsumable1500Keys);
@@ -184,9 +182,9 @@ public class ServicesTests : EngineTest
         GameObject go = Inactive("Everyplay");
         var em = go.AddComponent<EveryplayManager>();
         em.everyPlayDefaultOn = defaultOn;
-        status = em.recordStatusText = UI<Text>("Status");
-        share = em.EveryplayShareButton = UI<Button>("Share");
-        play = em.EveryplayPlayButton = UI<Button>("Play");
+        status = em.recordStatusText = Add<Text>("Status");
+        share = em.EveryplayShareButton = Add<Button>("Share");
+        play = em.EveryplayPlayButton = Add<Button>("Play");
         em.recordingIndicator = new GameObject("Indicator");
         go.SetActive(true);
         Loop.Frames(1);

@@ -9,8 +9,6 @@ public class SettingsTests : EngineTest
 {
     static readonly Color Red = new Color(1f, 0f, 0f), Green = new Color(0f, 1f, 0f), Blue = new Color(0f, 0f, 1f);
 
-    static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
-
     // The options menu as a scene file would hold it; built anew for each start of the game.
     class OptionsScene
     {

@@ -31,7 +31,7 @@ static class ShooterKit
     /// (optionally) the HP bar and combat text that show its hits.</summary>
     public static EnemyHealth Enemy(Vector3 at, double baseHealth, Vector3 size, bool withHud = true)
     {
-        GameObject e = Inactive("Enemy", "Enemy");
+        GameObject e = EngineTest.Inactive("Enemy", "Enemy");
         e.transform.position = at;
         e.AddComponent<BoxCollider>().size = size;
         e.AddComponent<Rigidbody>();
@@ -58,7 +58,7 @@ static class ShooterKit
     /// <summary>An enemy that hurts the player on touch (tag "Enemy" or "Obstacle" with Triggerdamage).</summary>
     public static Triggerdamage Hurter(string tag, Vector3 at, double baseDamage, float percOfPlayer = 0f)
     {
-        GameObject e = Inactive(tag, tag);
+        GameObject e = EngineTest.Inactive(tag, tag);
         e.transform.position = at;
         e.AddComponent<BoxCollider>().isTrigger = true;
         Triggerdamage td = e.AddComponent<Triggerdamage>();
@@ -87,13 +87,5 @@ static class ShooterKit
         int n = 0;
         foreach (Transform t in GarbageTag.garbageTransform) if (t.name == name + "(Clone)") n++;
         return n;
-    }
-
-    static GameObject Inactive(string name, string tag)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        go.tag = tag;
-        return go;
     }
 }

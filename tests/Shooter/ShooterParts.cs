@@ -25,9 +25,7 @@ static class ShooterParts
     /// <summary>An enemy as the spawners make them: tagged, with health, a Rigidbody and its explosion.</summary>
     public static EnemyHealth Enemy(Vector3 at, double baseHealth = 1, string tag = "Enemy")
     {
-        var go = new GameObject(tag);
-        go.SetActive(false);
-        go.tag = tag;
+        var go = EngineTest.Inactive(tag, tag);
         go.transform.position = at;
         go.AddComponent<Rigidbody>();
         var health = go.AddComponent<EnemyHealth>();
@@ -40,9 +38,7 @@ static class ShooterParts
     /// <summary>A trigger pickup with the given tag at a position; its config component is added by the caller.</summary>
     public static GameObject Pickup(string tag, Vector3 at)
     {
-        var go = new GameObject(tag);
-        go.SetActive(false);
-        go.tag = tag;
+        var go = EngineTest.Inactive(tag, tag);
         go.transform.position = at;
         go.AddComponent<BoxCollider>().isTrigger = true;
         return go;
