@@ -70,6 +70,9 @@ public class EnemyHealth : MonoBehaviour {
             if(!__imKilled){
                 _OnKilled.Invoke();
                 deathPush();
+                if(gameObject.tag == "Boss"){
+                    Mission_DefeatBosses.Static_addChVal(1);
+                }
             }
             
             __imKilled = true; // set the enemy to dead, so no further kills

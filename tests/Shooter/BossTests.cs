@@ -132,4 +132,22 @@ public class BossTests : EngineTest
         Assert.Equal(0.5f, bar.size, 3);
         Assert.Empty(Loop.Errors);
     }
+
+    [Fact]
+    public void R6_killing_the_boss_advances_the_defeat_bosses_mission_and_a_common_kill_does_not()
+    {
+        BuildBossLevel();
+        var mission = ShooterParts.Mission<Mission_DefeatBosses>();
+        level.gameState.triggerStart();
+        ShooterParts.Enemy(Vector3.one * 50).kill();
+        Assert.Equal(0f, mission._cState.__numberReached);
+        level.gameState.triggerWaitingForBoss();
+        level.gameState.triggerBossFight();
+        Loop.Frame();
+        GameObject.FindGameObjectWithTag("Boss").GetComponent<EnemyHealth>().damage_perc(1);
+        Loop.Frame();
+
+        Assert.Equal(1f, mission._cState.__numberReached);
+        Assert.Empty(Loop.Errors);
+    }
 }
