@@ -88,7 +88,7 @@ public class BoosterManager : MonoBehaviour {
 						}
 					}
 					if (delete != null) {
-						AllBoosters.boosters.Remove (delete);
+						AllBoosters.boosters.RemoveAll (b => b.restTime < 0);
 						delete = null;
 					}
 					actualizeBI ();

@@ -38,6 +38,7 @@ public class CoinBank : MonoBehaviour
     {
         saveCoins();
         instance = null;
+        SceneManager.sceneLoaded -= OnLoad;
     }
 
     public static double getCoins()

@@ -36,6 +36,7 @@ public class EnergyCoreBank : MonoBehaviour {
     {
         saveCores();
         instance = null;
+        SceneManager.sceneLoaded -= OnLoad;
     }
 
     public static  int getCores()

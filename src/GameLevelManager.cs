@@ -35,6 +35,10 @@ public class GameLevelManager : MonoBehaviour {
     void OnLoad(UnityEngine.SceneManagement.Scene s, UnityEngine.SceneManagement.LoadSceneMode l){
         load();
     }
+
+    void OnDestroy(){
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnLoad;
+    }
 	
 	// Update is called once per frame
 	void Update () {

@@ -43,6 +43,7 @@ public class KeyBank : MonoBehaviour {
     {        
         saveKeys();
         instance = null;
+        SceneManager.sceneLoaded -= OnLoad;
     }
 
 

@@ -46,6 +46,7 @@ public class LotteryBank : MonoBehaviour {
 		saveTickets();
 		saveRareTickets();
 		instance = null;
+		SceneManager.sceneLoaded -= OnLoad;
 	}
 
 	void OnLoad (Scene s, LoadSceneMode l) {

@@ -61,8 +61,11 @@ public class PrestigeManager : MonoBehaviour {
 
 		if (GameLevelManager.GameLevel >= __actualPrestigeMinLevel) 
 		{
-			// Once set, the flag is not cleared anywhere in this class.
 			__prestigePossible = true;
+		}
+		else
+		{
+			__prestigePossible = false;
 		}
 			
 		currentPrestigeLevelValue.text = __actualPrestigeLevel.ToString ();

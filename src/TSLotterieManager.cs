@@ -236,6 +236,7 @@ public class TSLotterieManager : MonoBehaviour {
 
 	public void showAd() {
 		StopAllCoroutines ();
+		StartCoroutine (cyclicActualize ());
 		lotterieAnim.SetTrigger ("reroll");
 		if (AdManager.instance != null) {
 			if (AdManager.instance.advertisementAvailable ()) {

@@ -47,6 +47,11 @@ public class characterList : MonoBehaviour
         doLoad();
     }
 
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnLoad;
+    }
+
     /// <summary>Own load control.
     /// This load action reads the prefs
     /// and sets the correct character for us.

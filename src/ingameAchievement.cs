@@ -54,11 +54,14 @@ public class ingameAchievement : MonoBehaviour {
 		}
 		
 		if(__actualAchievementLevelsReached > __LastReachedLevel){
+			int previousLevel = __LastReachedLevel;
 			__LastReachedLevel = __actualAchievementLevelsReached;
 			if(__LastReachedLevel > achievementStages){
 				__LastReachedLevel = achievementStages;
 			}
-			__actualRewardValue += achievementRewardValues[__LastReachedLevel-1];
+			for(int stage = previousLevel; stage < __LastReachedLevel; stage++){
+				__actualRewardValue += achievementRewardValues[stage];
+			}
 			if(rewardAudio != null){
 				rewardAudio.Play();
 			}
