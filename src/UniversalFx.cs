@@ -136,9 +136,9 @@ public class UniversalFx : MonoBehaviour {
 
 		if (audioConfig.spawnClip != null) {
 			if (audioConfig.AudioSpawnTarget != null) {
-				AudioSource.Instantiate (audioConfig.spawnClip, audioConfig.AudioSpawnTarget.transform);
+				AudioSource.PlayClipAtPoint (audioConfig.spawnClip, audioConfig.AudioSpawnTarget.transform.position);
 			} else {
-				AudioSource.Instantiate (audioConfig.spawnClip, Vector3.zero, Quaternion.identity);
+				AudioSource.PlayClipAtPoint (audioConfig.spawnClip, Vector3.zero);
 			}
 		}
 
@@ -196,7 +196,7 @@ public class UniversalFx : MonoBehaviour {
 		}
 		particlePlayAuto (true);
 		playAudioAuto (true);
-		if (destroyEvent.onTriggerEnter) {
+		if (destroyEvent.onTriggerEnter && testForTag (other.gameObject)) {
 			if (destroyEvent.otherObject) {
 				Destroy (other.gameObject);
 			}
@@ -232,7 +232,7 @@ public class UniversalFx : MonoBehaviour {
 		}
 		particlePlayAuto (false);
 		playAudioAuto (false);
-		if (destroyEvent.onTriggerExit) {
+		if (destroyEvent.onTriggerExit && testForTag (other.gameObject)) {
 			if (destroyEvent.otherObject) {
 				Destroy (other.gameObject);
 			}
@@ -260,7 +260,7 @@ public class UniversalFx : MonoBehaviour {
 		}
 		particlePlayAuto (true);
 		playAudioAuto (true);
-		if (destroyEvent.onColliderEnter) {
+		if (destroyEvent.onColliderEnter && testForTag (collisionInfo.gameObject)) {
 			if (destroyEvent.otherObject) {
 				Destroy (collisionInfo.gameObject);
 			}
@@ -296,7 +296,7 @@ public class UniversalFx : MonoBehaviour {
 		}
 		particlePlayAuto (false);
 		playAudioAuto (false);
-		if (destroyEvent.onColliderExit) {
+		if (destroyEvent.onColliderExit && testForTag (collisionInfo.gameObject)) {
 			if (destroyEvent.otherObject) {
 				Destroy (collisionInfo.gameObject);
 			}

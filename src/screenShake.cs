@@ -440,7 +440,8 @@ public class screenShake : MonoBehaviour {
     /// <summary>
     /// Eases through each multiColorFading colour in turn, starting from whatever the background
     /// currently is. Each step lasts 1/fadingSpeed seconds, and the fade finishes by returning to
-    /// bgColor. With endlessFading set, the colour cycle repeats until the flag is cleared.
+    /// bgColor. With endlessFading set, the colour cycle repeats until the flag is cleared (an empty
+    /// cycle does not repeat).
     /// </summary>
     private IEnumerator oneFading()
     {
@@ -464,7 +465,7 @@ public class screenShake : MonoBehaviour {
                 }
             }
         }
-        while (endlessFading == true);
+        while (endlessFading == true && multiColorFading != null && multiColorFading.Length > 0);
             t = 0.001f;
             currentColor = Camera.main.backgroundColor;
             while (t < 1)

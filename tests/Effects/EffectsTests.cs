@@ -47,6 +47,7 @@ public class EffectsTests : EngineTest
         var sound = Add<AudioSource>(scene, a => { a.playOnAwake = false; a.clip = new AudioClip("Boom", 5f); });
         GameObject fxPrefab = Loop.Prefab("Fx");
         fxPrefab.AddComponent<Light>();
+        var pop = new AudioClip("Pop", 1f);
         var fx = Add<UniversalFx>(scene, u =>
         {
             u.animatorConfig.anim = anim;
@@ -55,6 +56,7 @@ public class EffectsTests : EngineTest
             u.fxConfig.spawnFxPrefab = fxPrefab;
             u.fxConfig.FXspawnTarget = lerper;
             u.audioConfig.playAudio = sound;
+            u.audioConfig.spawnClip = pop;
             u.screenShake.doScreenShake = true;
             u.screenShake.useOriginalShakeSettings = true;
         });
@@ -109,6 +111,7 @@ public class EffectsTests : EngineTest
         Assert.Equal(0.7f, anim.GetFloat("Blend"));
         Assert.Contains("fx", anim.firedTriggers);
         Assert.True(sparks.isPlaying && sound.isPlaying);
+        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip == pop && s.isPlaying);
         Light spawned = Assert.Single(Object.FindObjectsOfType<Light>());
         Assert.Equal(lerper.transform.position, spawned.transform.position);
 
@@ -128,6 +131,35 @@ public class EffectsTests : EngineTest
         Assert.Equal(new Vector3(0, 5, -20), rig.transform.position);
         Assert.True(a1.activeSelf ^ a2.activeSelf);
         Assert.Contains(anim.firedTriggers, t => t == "idle1" || t == "idle2");
+        Assert.Empty(Loop.Errors);
+    }
+
+    [Fact]
+    public void F1_universal_fx_destroys_only_objects_with_its_filter_tag()
+    {
+        GameObject zone = new GameObject("Zone");
+        zone.AddComponent<Rigidbody>().isKinematic = true;
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        Add<UniversalFx>(zone, u => { u.PlayOn.tagFilter = "Player"; u.destroyEvent.onTriggerEnter = true; u.destroyEvent.otherObject = true; });
+        GameObject enemy = new GameObject("Enemy"), player = new GameObject("Player");
+        enemy.tag = "Enemy";
+        player.tag = "Player";
+        enemy.AddComponent<BoxCollider>();
+        player.AddComponent<BoxCollider>();
+        Loop.Frames(2);
+        Assert.True(enemy != null);
+        Assert.True(player == null);
+    }
+
+    [Fact]
+    public void F1_an_endless_fade_without_colours_returns_to_the_background()
+    {
+        Camera cam = Add<Camera>(new GameObject("Cam"), c => c.gameObject.tag = "MainCamera");
+        var shaker = Add<screenShake>(new GameObject("Shaker"), s => { s.endlessFading = true; s.bgColor = Color.white; });
+        // with no colours the cycle used to repeat without a yield, hanging inside colorFade
+        Assert.True(System.Threading.Tasks.Task.Run(() => shaker.colorFade(0.5f)).Wait(2000));
+        Loop.Run(1f);
+        Assert.Equal(Color.white, cam.backgroundColor);
         Assert.Empty(Loop.Errors);
     }
 }
