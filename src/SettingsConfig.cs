@@ -20,6 +20,10 @@ public class SettingsConfig : MonoBehaviour
 	{
 		load();
 	}
+	void OnDestroy()
+	{
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnLoad;
+	}
 	void OnLoad(UnityEngine.SceneManagement.Scene s, UnityEngine.SceneManagement.LoadSceneMode l)
 	{
 		load();

@@ -103,7 +103,7 @@ public class backgroundMusic : MonoBehaviour {
 
 
 			if (isFading == true) {
-				if(loopSong == false){
+				if(loopSong == false && lastSource != actualSource){
 				lastSource.volume -= fadeSpeed;
 				}
 				actualSource.volume += fadeSpeed;
@@ -111,8 +111,10 @@ public class backgroundMusic : MonoBehaviour {
 				// If we've reached our goal, stop fading.
 				if (actualSource.volume >= maxVolume - fadeSpeed) {
 					if(loopSong == false){
+					if(lastSource != actualSource){
 					lastSource.volume = 0;
 					lastSource.Stop();
+					}
 					loopSong = loopSongShadowReload;
 					}
 					actualSource.volume = maxVolume;

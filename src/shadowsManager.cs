@@ -44,9 +44,8 @@ public class shadowsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only level 1 is special: it switches every light off and leaves the label as it was. Any
-    /// other level turns every light on. The label then ends with the last entry's QualityText,
-    /// because each loop pass overwrites it.
+    /// Turns on only the light at index shadowLevel and switches every other light off; the label
+    /// ends with that entry's QualityText.
     /// </summary>
     public void setShadows(int shadowLevel)
     {
@@ -57,7 +56,7 @@ public class shadowsManager : MonoBehaviour {
         {
             foreach(LightObject lobj in DirectionalLightObject)
             {
-                if(shadowLevel == 1)
+                if(shadowLevel != localCounter)
                 {
                     lobj.light.enabled = false;
                 }    

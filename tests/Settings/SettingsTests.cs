@@ -151,11 +151,12 @@ public class SettingsTests : EngineTest
         Loop.Frames(1);
         Assert.True(cfg.__showHealthbarsAndDamage);   // default on, and saved
         SecurePlayerPrefs.SetBool("showHPbarDmg", false);
+        Object.DontDestroyOnLoad(cfg.gameObject);
         SceneManager.RegisterScene("Next", () => { });
         SceneManager.LoadScene("Next");                // each loaded scene reads the option again
         Assert.False(SettingsConfig.instance.__showHealthbarsAndDamage);
 
-        // shadowsManager: level 1 switches the lights off; the level cycles, is saved and restored clamped
+        // shadowsManager: only the chosen level's light is on, with its text; the level cycles, is saved and restored clamped
         PlayerPrefs.SetInt("shadowLevel", 9);
         GameObject sgo = Inactive("ShadowLevels");
         var sh = sgo.AddComponent<shadowsManager>();
@@ -169,11 +170,12 @@ public class SettingsTests : EngineTest
         sgo.SetActive(true);
         Loop.Frames(1);
         Assert.Equal(1, sh.__shadowConfigID);
-        Assert.False(lights[0].enabled || lights[1].enabled);
+        Assert.True(!lights[0].enabled && lights[1].enabled);
+        Assert.Equal("SHADOWS    LOW", sh.ShadowButtonText.text);
         sh.changeShadowSetting();
         Assert.Equal(0, PlayerPrefs.GetInt("shadowLevel"));
-        Assert.True(lights[0].enabled && lights[1].enabled);
-        Assert.Equal("SHADOWS    LOW", sh.ShadowButtonText.text);
+        Assert.True(lights[0].enabled && !lights[1].enabled);
+        Assert.Equal("SHADOWS    HIGH", sh.ShadowButtonText.text);
 
         // ShadowManagerToggling shares ShadowManager's saved value
         var smt = Inactive("OptionsShadow").AddComponent<ShadowManagerToggling>();
@@ -217,6 +219,25 @@ public class SettingsTests : EngineTest
         Assert.Equal(0f, a.volume);
         Assert.False(a.isPlaying);
         Assert.True(b.isPlaying);
+        Assert.Empty(Loop.Errors);
+    }
+
+    [Fact]
+    public void N2_a_single_song_fades_back_in_when_it_nears_its_end()
+    {
+        GameObject go = Inactive("BackgroundMusic");
+        var bm = go.AddComponent<backgroundMusic>();
+        var a = Add<AudioSource>("SongA");
+        a.clip = new AudioClip("a", 5f);
+        bm._audioSources = new[] { a };
+        typeof(backgroundMusic).GetField("fadeDuration", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bm, 2f);
+        go.SetActive(true);
+        Loop.Run(4f);                              // 3 s: the song restarts at zero volume and fades in
+        Assert.True(a.isPlaying);
+        Assert.InRange(a.volume, 0.2f, 0.8f);
+        Loop.Run(1.5f);
+        Assert.True(a.isPlaying);
+        Assert.Equal(1f, a.volume);
         Assert.Empty(Loop.Errors);
     }
 
