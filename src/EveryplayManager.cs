@@ -146,11 +146,11 @@ public class EveryplayManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Fires on the first frame __gameover is set; the buttons open at once while the recording
-        // runs on for additionalRecordingTime.
+        // Fires on the first frame __gameover is set; the buttons open at once only when no
+        // recording runs, else onGameover opens them after additionalRecordingTime.
         if(__gameover && !__old_gameover && !gameoverReq){
 
-            if(__user_recording_enabled){
+            if(__user_recording_enabled && !isRecording){
                 if(EveryplayShareButton != null)
                     EveryplayShareButton.interactable = true;
 

@@ -36,6 +36,7 @@ public class Share : MonoBehaviour
 
         //Encode texture into PNG
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
 
         //Create new File
         string destination = Path.Combine(Application.persistentDataPath,
@@ -60,7 +61,7 @@ public class Share : MonoBehaviour
             intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_STREAM"), fileObject);
             intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_TEXT"), "You have to try this awesome game! ;)");
             intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_SUBJECT"), "Road Rush Racer");
-            intentObj.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObj.Call<AndroidJavaObject>("setType", "image/png");
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             currentActivity.Call("startActivity", intentObj);

@@ -208,10 +208,11 @@ public class ServicesTests : EngineTest
         PlayerPrefs.SetInt("score", 120);
         em.__gameover = true;
         Loop.Frames(1);
-        Assert.True(share.interactable && play.interactable);
-        Assert.True(Everyplay.isRecording);    // recording goes on for additionalRecordingTime
+        Assert.False(share.interactable || play.interactable);
+        Assert.True(Everyplay.isRecording);    // recording goes on for additionalRecordingTime, buttons locked
         Loop.Run(1.1f);
         Assert.False(Everyplay.isRecording);
+        Assert.True(share.interactable && play.interactable);
         Assert.Equal(2, Everyplay.recordingsMade);
         Assert.Equal("120points replay. #rrr", Everyplay.metadata["score_text"]);
         em.showLastVideo();
