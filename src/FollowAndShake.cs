@@ -77,9 +77,9 @@ public class FollowAndShake : MonoBehaviour {
 
         if (shakeTime < shakeDuration)
         {
-            shakeOffsetVector.x = Random.Range(0, shakeConfig.randomShakeStrength);
-            shakeOffsetVector.y = Random.Range(0, shakeConfig.randomShakeStrength);
-            shakeOffsetVector.z = Random.Range(0, shakeConfig.randomShakeStrength);
+            shakeOffsetVector.x = Random.Range(-shakeConfig.randomShakeStrength, shakeConfig.randomShakeStrength);
+            shakeOffsetVector.y = Random.Range(-shakeConfig.randomShakeStrength, shakeConfig.randomShakeStrength);
+            shakeOffsetVector.z = Random.Range(-shakeConfig.randomShakeStrength, shakeConfig.randomShakeStrength);
             curveValue = shakeConfig.screenShakeModulation.Evaluate(shakeTime);
             shakeOffsetVector = shakeOffsetVector * curveValue * Time.timeScale;
             shakeTime += Time.deltaTime;

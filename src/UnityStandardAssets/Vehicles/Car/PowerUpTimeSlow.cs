@@ -258,6 +258,7 @@ namespace UnityStandardAssets.Vehicles.Car
             PauseTextCanvas.enabled=true;
 
             __isPaused = true;
+            triggerBackFromPause = false;
             PauseButtonImage.sprite = PlaySprite;
             Time.timeScale = 0f;
             if (PauseTimeLeft != null)
