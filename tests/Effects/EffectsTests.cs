@@ -120,7 +120,7 @@ public class EffectsTests : EngineTest
         Assert.Equal(0.2f, caption.color.r);
         Assert.NotEqual(new Vector3(0, 1, 0), shakeCam.transform.localPosition);
         Assert.InRange((shakeCam.transform.localPosition - new Vector3(0, 1, 0)).magnitude, 0f, 0.18f);
-        Assert.InRange(rig.transform.position.x, 0f, 1f); // follows the player's x, shaken by up to 1
+        Assert.InRange(rig.transform.position.x, -1f, 1f); // follows the player's x, shaken by up to 1
         Assert.Equal(new Vector3(0, 2, 8), zFollower.transform.position);
         Assert.Equal(10f, lerper.transform.position.x);
         Assert.InRange(lerper.transform.position.y, 0f, 1f);
