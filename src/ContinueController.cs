@@ -65,6 +65,7 @@ public class ContinueController : MonoBehaviour
             } else
             {
                 Debug.Log("Ad not ready.");
+                StartCoroutine(downCounter());
             }
         }
       
@@ -94,6 +95,7 @@ public class ContinueController : MonoBehaviour
         } else
         {
             contineCostButton.SetActive(false);
+            continuePossible = false;
         }
 
         originalCountDuration = countDuration;
@@ -143,6 +145,9 @@ public class ContinueController : MonoBehaviour
         if(success)
         {
             GameStateManager.instance.triggerRevive();
+        } else
+        {
+            StartCoroutine(downCounter());
         }
 
         if (AdvertisementButton != null)

@@ -112,6 +112,13 @@ public class ContinueTests : EngineTest
         cc.showAd();
         Assert.Equal(GameStateManager.gState.playerDead, level.gameState.gameState);
         Assert.False(adButton.activeSelf);
+        Loop.Run(1.2f);                                             // the countdown goes on after a skipped ad
+        Assert.Equal("2", cc.countDownValue.text);
+        Advertisement.ready = false;
+        cc.showAd();                                                // and after an ad that is not ready
+        Loop.Run(1.2f);
+        Assert.Equal("1", cc.countDownValue.text);
+        Advertisement.ready = true;
         Advertisement.result = ShowResult.Finished;
         cc.showAd();
         Assert.Equal(new[] { "rewardedVideo", "rewardedVideo" }, Advertisement.shown);
