@@ -24,6 +24,11 @@ public class PlaneList : MonoBehaviour
 		instance = this;
 	}
 
+	private void OnDestroy()
+	{
+		SceneManager.sceneLoaded -= OnLoad;
+	}
+
 	private void OnLoad(Scene s, LoadSceneMode l)
 	{
 		actualizePlane();
@@ -46,7 +51,7 @@ public class PlaneList : MonoBehaviour
 
 		__actualElement = getPlaneByLevel(planeLevel);
 
-		if (lastSpawned != null)
+		if (lastSpawned != null && (PlanePositionMarker.instance == null || PlanePositionMarker.instance.allowRespawn))
 		{
 			Destroy(lastSpawned);
 		}

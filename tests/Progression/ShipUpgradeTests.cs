@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityStandIn;
 using Xunit;
 
@@ -81,6 +82,35 @@ public class ShipUpgradeTests : EngineTest
         s.planeLevelButton.onClick.Invoke();
         Assert.Equal(1, s.plane.__planeLevel);
         Assert.Equal(2, SecurePlayerPrefs.GetInt("health_sublevel"));
+        Assert.Empty(Loop.Errors);
+    }
+
+    [Fact]
+    public void P1_each_loaded_hangar_shows_its_own_ship_where_the_marker_allows_no_respawn()
+    {
+        string model = "Ship1";
+        MenuScene s = null;
+        SceneManager.RegisterScene("Hangar", () =>
+        {
+            s = MenuScene.Build();
+            s.Mission<Mission_UpgradeShip>(5);
+            s.marker.allowRespawn = false;
+            GameObject ship = Loop.Prefab(model);
+            ship.AddComponent<PlaneConfiguration>().planeName = model;
+            s.marker.transform.parent.GetComponent<PlaneList>().planes = new[] { ship };
+            s.managers.SetActive(true);
+            s.menu.SetActive(true);
+        });
+        SceneManager.LoadScene("Hangar");   // sceneLoaded, then the marker's Start: both ask for the ship
+        Loop.Frames(2);
+        Assert.True(s.marker.__spawnedElement != null);
+        Assert.Equal("Ship1", s.planeName.text);
+
+        model = "Jet";
+        SceneManager.LoadScene("Hangar");   // the first hangar's list is gone with its scene
+        Loop.Frames(2);
+        Assert.Equal("Jet", s.marker.__spawnedElement.GetComponent<PlaneConfiguration>().planeName);
+        Assert.Equal(1, Named("Jet(Clone)"));
         Assert.Empty(Loop.Errors);
     }
 }
