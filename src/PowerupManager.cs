@@ -362,6 +362,11 @@ public class PowerupManager : MonoBehaviour {
 		// The rest time is the base laser duration plus the upgrade bonus, for example 15 + 5 = 20
 		// s.
 		__laserRestTime = laserDuration + __powerUpUpgradeTime;
+		// A laser that is still on keeps its one countdown, which goes on from the refreshed time.
+		if (__laserActive) 
+		{
+			return;
+		}
 		__laserActive = true;
 		if (laserWeapon.instance != null) 
 		{
@@ -413,11 +418,15 @@ public class PowerupManager : MonoBehaviour {
 	public void startPlayerHelper(float duration)
 	{
 		mDebug ("startPlayerHelper for " + duration.ToString () + "s");
+		bool running = __companionRestTime > 0;
 		__companionRestTime = duration + __powerUpUpgradeTime;
 		// The drone itself is brought in and removed only by whatever listeners are attached to
 		// _OnDroneIn and _OnDroneOut in the inspector.
 		_OnDroneIn.Invoke ();
-		StartCoroutine (compTimer ());
+		if (!running) 
+		{
+			StartCoroutine (compTimer ());
+		}
 	}
 	IEnumerator compTimer()
 	{
@@ -442,12 +451,16 @@ public class PowerupManager : MonoBehaviour {
 		mDebug ("startInvulnerability for " + duration.ToString () + "s");
 		// The rest time comes from InvulnerabilityDuration plus the upgrade bonus, not from the
 		// duration argument.
+		bool running = __invRestTime > 0;
 		__invRestTime = InvulnerabilityDuration + __powerUpUpgradeTime;
 		if (InvulnerableGO != null) 
 		{
 			InvulnerableGO.SetActive (true);
 		}
-		StartCoroutine (invTimer ());
+		if (!running) 
+		{
+			StartCoroutine (invTimer ());
+		}
 	}
 
 	/// <summary>
@@ -494,12 +507,16 @@ public class PowerupManager : MonoBehaviour {
 		mDebug ("startCoinDoubler for " + duration.ToString () + "s");
 		// The rest time comes from CoinDoublerDuration plus the upgrade bonus, not from the
 		// duration argument.
+		bool running = __CDRestTime > 0;
 		__CDRestTime = CoinDoublerDuration + __powerUpUpgradeTime;
 		if (CoinDoublerGO != null) 
 		{
 			CoinDoublerGO.SetActive (true);
 		}
-		StartCoroutine (CDTimer ());
+		if (!running) 
+		{
+			StartCoroutine (CDTimer ());
+		}
 	}
 	IEnumerator CDTimer()
 	{
@@ -534,8 +551,12 @@ public class PowerupManager : MonoBehaviour {
 		mDebug ("startBooster for " + duration.ToString () + "s");
 		// The rest time comes from BoosterDuration plus the upgrade bonus, not from the duration
 		// argument.
+		bool running = __boosterTime > 0;
 		__boosterTime = BoosterDuration + __powerUpUpgradeTime;
-		StartCoroutine (boostTimer ());
+		if (!running) 
+		{
+			StartCoroutine (boostTimer ());
+		}
 	}
 
 	IEnumerator boostTimer()

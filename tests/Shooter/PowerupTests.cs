@@ -119,4 +119,30 @@ public class PowerupTests : EngineTest
         Assert.Equal(1f, mission._cState.__numberReached);
         Assert.Empty(Loop.Errors);
     }
+
+    [Fact]
+    public void R7_a_second_laser_pickup_refreshes_the_running_laser_to_its_full_time()
+    {
+        BuildLevel();
+        GameObject beam = Inactive("Laser");
+        beam.transform.position = new Vector3(0, 100, 0);
+        beam.AddComponent<BoxCollider>().isTrigger = true;
+        laserWeapon laser = beam.AddComponent<laserWeapon>();
+        laser.syncActiveGameobject = new GameObject("LaserFx");
+        beam.SetActive(true);
+        pm.laserDuration = 2f;
+        Pickup(PowerupConfig.powerupTyp.Laser);
+        Loop.Run(1.5f);
+        Assert.True(laser.__weaponEnabled);
+        Pickup(PowerupConfig.powerupTyp.Laser);     // 2 s + 1 s upgrade again, from now
+        Loop.Run(2.5f);
+        Assert.True(laser.__weaponEnabled);
+        Assert.True(pm.powerupTimeObject.activeSelf);
+        Loop.Run(0.6f);
+        Assert.False(laser.__weaponEnabled);
+        Assert.False(pm.__laserActive);
+        Assert.False(pm.powerupTimeObject.activeSelf);
+        Assert.Equal(2f, mission._cState.__numberReached);
+        Assert.Empty(Loop.Errors);
+    }
 }
