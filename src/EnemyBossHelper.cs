@@ -73,7 +73,7 @@ public class EnemyBossHelper : MonoBehaviour
 			rotationPos.y = Mathf.Sin (Mathf.Deg2Rad * angle);
 			rotationPos.Normalize ();
 			rotationPos *= rotateDistance;
-			transform.position = BossTag.getCenter () + rotationPos + rotationOffset;
+			transform.position = BossTag.getCenter () + rotationPos + rotationOffset + animOffset;
 		}
 	}
 

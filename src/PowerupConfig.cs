@@ -15,10 +15,10 @@ public class PowerupConfig : MonoBehaviour
     //Called when player collides. returns Powerup type to add its effect to the player.
     public PowerupConfig.powerupTyp collect()
     {
-        OnPowerup.Invoke();
         myCol.enabled = false;
         if (!wasCollected)
         {
+            OnPowerup.Invoke();
             wasCollected = true;
             return Powerup;
         }

@@ -22,7 +22,7 @@ public class ShowHeadhuntedMoney : MonoBehaviour
 	
 	void Update () 
 	{
-		if(levelCoinCounter.instance.__headHunterCoins > 1)
+		if(levelCoinCounter.instance.__headHunterCoins >= 1)
 		{
 			headHunterValue.text= prefix + df.instance.toString(levelCoinCounter.instance.__headHunterCoins)+ postfix;
 		}

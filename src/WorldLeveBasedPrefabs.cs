@@ -90,7 +90,7 @@ public class WorldLeveBasedPrefabs : MonoBehaviour
         directionalLight.color = WorldSets[__poolNr].directionalLightColor;
         RenderSettings.fogColor = WorldSets[__poolNr].fogColor;
 
-        GameObject cloudParticle = Instantiate(WorldSets[__poolNr].CloudsParticlePrefab);
+        GameObject cloudParticle = WorldSets[__poolNr].CloudsParticlePrefab != null ? Instantiate(WorldSets[__poolNr].CloudsParticlePrefab) : null;
         if (cloudParticle != null)
         {
             cloudParticle.transform.SetParent(CloudsParent.transform);

@@ -51,6 +51,8 @@ public class enemyManageHealthbarDamagetext : MonoBehaviour {
     {
         if (goEnabled)
         {
+            ctText = null;
+            ctAnim = null;
             if (goCombatText != null)
             {
                 if (!isKill || showDamageAtOnehit || isCrit)
