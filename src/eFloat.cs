@@ -123,12 +123,12 @@ public struct eFloat
     {
         if (fraction > 0)
         {
-            while (fraction > 1000f)
+            while (fraction > 1000f && !float.IsInfinity(fraction))
             {
                 fraction /= 1000f;
                 exponent++;
             }
-            if (fraction < 1f)
+            while (fraction < 1f && exponent > 0)
             {
                 fraction *= 1000f;
                 exponent--;
@@ -143,7 +143,7 @@ public struct eFloat
         else
         {
             fraction = -fraction;
-            while (fraction > 1000f)
+            while (fraction > 1000f && !float.IsInfinity(fraction))
             {
                 fraction /= 1000f;
                 exponent++;
@@ -311,14 +311,19 @@ public struct eFloat
         c1.shape();
         c2.shape();
 
+        if ((c1.fraction < 0) != (c2.fraction < 0))
+        {
+            return c1.fraction > c2.fraction;
+        }
+
         if (c1.exponent > c2.exponent)
         {
-            return true;
+            return c1.fraction > 0;
         }
 
         if (c1.exponent < c2.exponent)
         {
-            return false;
+            return c1.fraction < 0;
         }
 
         if (c1.fraction > c2.fraction)

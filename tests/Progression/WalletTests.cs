@@ -63,4 +63,15 @@ public class WalletTests : EngineTest
         Assert.DoesNotContain("GameLevel", stored);
         Assert.Empty(Loop.Errors);
     }
+
+    [Fact]
+    public void P12_big_numbers_compare_by_sign_and_a_division_by_zero_ends()
+    {
+        eFloat debt = new eFloat(-5000f);   // -5 e1
+        Assert.False(debt > eFloat.zero());
+        Assert.True(new eFloat(2f) > debt);
+        Assert.True(new eFloat(-5f) > debt);
+        var quotient = System.Threading.Tasks.Task.Run(() => new eFloat(5f) / eFloat.zero());
+        Assert.True(quotient.Wait(2000), "dividing by zero never ends");
+    }
 }
