@@ -29,9 +29,9 @@ public class challenge_RevenueManager : MonoBehaviour {
 
 	public string rewardValueText;
 
-	Text Achievement_Text;
-	Text Achievement_Value;
-	Text Achievement_RevenueValue;
+	public Text Achievement_Text;
+	public Text Achievement_Value;
+	public Text Achievement_RevenueValue;
 
 	int __achievmentRevenue;
 
@@ -46,9 +46,9 @@ public class challenge_RevenueManager : MonoBehaviour {
 
 	public reward[] rewards;
 
-	GameObject GameoverPanel;
+	public GameObject GameoverPanel;
 
-	GameObject Achievement_RevenueValue_GO;
+	public GameObject Achievement_RevenueValue_GO;
 
 	challengeImplementation ci;
 
@@ -190,6 +190,7 @@ public class challenge_RevenueManager : MonoBehaviour {
 
 	void OnDestroy()
 	{
+		SceneManager.sceneLoaded-=OnLoad;
 	}
 		
 	// Use this for initialization
@@ -345,7 +346,7 @@ public class challenge_RevenueManager : MonoBehaviour {
 
 			v-=r.propability;
 
-			if(v<0)
+			if(v<0 || counter==rewards.Length-1)
 			{
 				retIndex=counter;
 				prepareRolledReward (rewards[counter]);

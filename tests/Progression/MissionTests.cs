@@ -18,8 +18,19 @@ public class MissionTests : EngineTest
         MenuScene s = MenuScene.Build();
         Mission_UpgradeShip mission = s.Mission<Mission_UpgradeShip>(2);
         CoinBank.addCoins(300);
+        GameObject over = s.revenue.GameoverPanel = MenuScene.Child(s.menu, "GameOver");   // the game-over panel's mission part
+        over.SetActive(false);
+        s.revenue.Achievement_Text = MenuScene.Add<Text>(over, "MissionName");
+        s.revenue.Achievement_Value = MenuScene.Add<Text>(over, "MissionValue");
+        s.revenue.Achievement_RevenueValue = MenuScene.Add<Text>(over, "Reward");
+        s.revenue.Achievement_RevenueValue_GO = MenuScene.Child(over, "RewardPanel");
         s.Activate();
         Assert.Same(mission, Active(s));
+        s.revenue.OnGameover();
+        Assert.True(over.activeSelf);
+        Assert.Equal("Mission_UpgradeShip", s.revenue.Achievement_Text.text);
+        Assert.True(s.revenue.Achievement_Value.gameObject.activeSelf);
+        Assert.False(s.revenue.Achievement_RevenueValue_GO.activeSelf);
         Assert.Equal("Mission_UpgradeShip", s.shownMission.text);
         Assert.Equal("0/2", s.missionValue.text);
 
@@ -31,6 +42,9 @@ public class MissionTests : EngineTest
         Assert.True(s.revenue.__challengeFinished);
         Assert.Equal("$ 120 ", s.missionPanel.revenuValue.text);   // 100 × 1.2 ^ world level 1
         Assert.Equal(0, CoinBank.getCoins());
+        s.revenue.OnGameover();
+        Assert.False(s.revenue.Achievement_Value.gameObject.activeSelf);
+        Assert.True(s.revenue.Achievement_RevenueValue_GO.activeSelf);
 
         s.claimButton.onClick.Invoke();
         Loop.Run(1.2f);
