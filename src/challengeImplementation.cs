@@ -213,7 +213,7 @@ public class challengeImplementation : MonoBehaviour
             if (_cState.Sounds.challengeFinishedSound != null)
             {
                 AudioSource.PlayClipAtPoint(_cState.Sounds.challengeFinishedSound,
-                    Camera.main.transform.position);
+                    _cState.Sounds.soundPosition.position);
             }
 
             setRevenueMangerFinished();
