@@ -34,11 +34,11 @@ public class playerCryptoManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Matches by substring on the stored string, so any name contained in it counts as unlocked.
+    /// Matches whole names among the split entries, so a name only contained in another does not count.
     /// </summary>
     public bool getUnlock(string name)
     {
-        if (unlockString.Contains(name))
+        if (System.Array.IndexOf(splitUnlocks, name) >= 0)
         {
             return true;
         }
@@ -56,8 +56,8 @@ public class playerCryptoManager : MonoBehaviour {
             unlockString = unlockString + "|" + name;
             SecurePlayerPrefs.SetString("unlockedPlayers", unlockString);
             splitUnlocks = unlockString.Split('|');
-            // The count stored alongside is the length of the split array.
-            SecurePlayerPrefs.SetInt("unlockedPlayersNr", splitUnlocks.Length);
+            // The count stored alongside is the length of the split array without the empty first entry.
+            SecurePlayerPrefs.SetInt("unlockedPlayersNr", splitUnlocks.Length-1);
             return true;
         }
         else

@@ -130,4 +130,15 @@ public class PilotTests : EngineTest
         Assert.Equal(10, h.ship.weaponDamage.__OverallValue);
         Assert.Empty(Loop.Errors);
     }
+
+    [Fact]
+    public void P9_a_pilot_whose_name_is_inside_an_unlocked_name_stays_locked_until_bought()
+    {
+        var m = LoadMenu("Space Ace");
+        Assert.False(m.pcm.getUnlock("Ace"));
+        Assert.False(m.right.interactable);   // no unlocked pilot to the right
+        Assert.True(m.ps.unlockPlayerByName("Ace"));
+        Assert.True(m.pcm.getUnlock("Ace"));
+        Assert.Empty(Loop.Errors);
+    }
 }
