@@ -124,12 +124,7 @@ public class PowerupTests : EngineTest
     public void R7_a_second_laser_pickup_refreshes_the_running_laser_to_its_full_time()
     {
         BuildLevel();
-        GameObject beam = Inactive("Laser");
-        beam.transform.position = new Vector3(0, 100, 0);
-        beam.AddComponent<BoxCollider>().isTrigger = true;
-        laserWeapon laser = beam.AddComponent<laserWeapon>();
-        laser.syncActiveGameobject = new GameObject("LaserFx");
-        beam.SetActive(true);
+        laserWeapon laser = ShooterKit.Laser(new Vector3(0, 100, 0));
         pm.laserDuration = 2f;
         Pickup(PowerupConfig.powerupTyp.Laser);
         Loop.Run(1.5f);

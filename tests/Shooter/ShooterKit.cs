@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityStandIn;
 
-// Scene pieces of the shooter's fight that the jobs R2-R5 share: shots, enemies, enemy bullets, UI texts.
+// Scene pieces of the shooter's fight that the jobs R2-R7 share: shots, the laser, enemies, enemy bullets, UI texts.
 static class ShooterKit
 {
     /// <summary>The player's shot prefab, as the weapon fires it: a small trigger that moves ahead (speed 0: stays).</summary>
@@ -53,6 +53,19 @@ static class ShooterKit
         }
         e.SetActive(true);
         return eh;
+    }
+
+    /// <summary>The player's laser beam (off until enabled): a trigger that hurts what it touches.</summary>
+    public static laserWeapon Laser(Vector3 at)
+    {
+        GameObject beam = EngineTest.Inactive("Laser");
+        beam.transform.position = at;
+        beam.AddComponent<BoxCollider>().isTrigger = true;
+        beam.AddComponent<Rigidbody>().isKinematic = true;
+        laserWeapon laser = beam.AddComponent<laserWeapon>();
+        laser.syncActiveGameobject = new GameObject("LaserFx");
+        beam.SetActive(true);
+        return laser;
     }
 
     /// <summary>An enemy that hurts the player on touch (tag "Enemy" or "Obstacle" with Triggerdamage).</summary>

@@ -87,13 +87,7 @@ public class ShootingTests : EngineTest
         Assert.Equal(2, CombatTexts().Length);
         Assert.Equal(1, CombatTexts().Count(a => a.firedTriggers.SequenceEqual(new[] { "dmg" })));
 
-        GameObject beam = Inactive("Laser");
-        beam.transform.position = at;
-        beam.AddComponent<BoxCollider>().isTrigger = true;
-        beam.AddComponent<Rigidbody>().isKinematic = true;
-        laserWeapon laser = beam.AddComponent<laserWeapon>();
-        laser.syncActiveGameobject = new GameObject("LaserFx");
-        beam.SetActive(true);
+        laserWeapon laser = ShooterKit.Laser(at);
         Loop.Frames(10);
         Assert.Equal(94, enemy.__health, 6);                          // off: it touches, no damage
         laser.enableLaser(true);
