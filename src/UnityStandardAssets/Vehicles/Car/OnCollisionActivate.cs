@@ -153,10 +153,10 @@ namespace UnityStandardAssets.Vehicles.Car
 
                     if(crashAnim != null && animationEnabled){
                         int length = crashAnimTrigger.Length;
-                        // The integer Range excludes its maximum, so with three triggers vall is
+                        // The integer Range excludes its maximum, so with three triggers triggerIndex is
                         // 0, 1 or 2.
-                        int vall = UnityEngine.Random.Range(0, length);
-                        crashAnim.SetTrigger(crashAnimTrigger[vall]);
+                        int triggerIndex = UnityEngine.Random.Range(0, length);
+                        crashAnim.SetTrigger(crashAnimTrigger[triggerIndex]);
                     }
                     __cinematicExec = true;
                 }
