@@ -17,7 +17,7 @@ namespace UnityStandardAssets.Vehicles.Car
 
         public AudioClip soundOnTimeSlow;
 
-        float realDuration;
+        float scaledDuration;
         public float GameSpeedOnTimeSlow = 0.5f;
         /// <summary>
         /// Given in real seconds; OnTriggerEnter turns it into scaled seconds.
@@ -213,15 +213,15 @@ namespace UnityStandardAssets.Vehicles.Car
         {
             // Example: 10 real seconds at 0.5 speed become 5 scaled seconds, which last 10
             // real seconds.
-            realDuration = DurationOfTimeSlow * GameSpeedOnTimeSlow;
+            scaledDuration = DurationOfTimeSlow * GameSpeedOnTimeSlow;
 
             if (timeSlowIsStacking == false)
             {
-                __timeSlowTimeLeft = realDuration;
+                __timeSlowTimeLeft = scaledDuration;
             }
             else
             {
-                __timeSlowTimeLeft += realDuration;
+                __timeSlowTimeLeft += scaledDuration;
             }
             __timeSlowActive = true;
             // Cancels any recovery in progress, so a new pickup returns straight to slow
