@@ -85,23 +85,23 @@ public class holdInAirLane : MonoBehaviour {
 		if(oldPosition.y > transform.position.y)
 		{
 			falling = true;
-			float mval = transform.position.y;
+			float tiltFactor = transform.position.y;
 			// Tilt fades with height: with dynamicRotationHeight 1.75, a height of 2.625 gives 0.5
 			// of inAirRotation, below 1.75 gives none and above 3.5 gives all of it.
 			if(transform.position.y < dynamicRotationHeight)
 			{
-				mval = 0;
+				tiltFactor = 0;
 			}
 			else if(transform.position.y > 2*dynamicRotationHeight)
 			{
-				mval = 1;
+				tiltFactor = 1;
 			}
 			else
 			{
-				mval = (transform.position.y - dynamicRotationHeight)/dynamicRotationHeight;
+				tiltFactor = (transform.position.y - dynamicRotationHeight)/dynamicRotationHeight;
 			}
 			
-			__actualRotation = inAirRotation*mval;
+			__actualRotation = inAirRotation*tiltFactor;
 			
 			
 		}
