@@ -12,7 +12,7 @@ public class moveCarSelectCam : MonoBehaviour {
 
     private Vector3 newPos;
     private Vector3 actPos;
-    private GameObject tmp;
+    private GameObject car;
 
 
     void Update()
@@ -26,9 +26,9 @@ public class moveCarSelectCam : MonoBehaviour {
     public void toLeftCar()
     {
 		
-        tmp = bCS.getLastCar();
+        car = bCS.getLastCar();
 
-        float carpos = tmp.transform.position.x;
+        float carpos = car.transform.position.x;
 
         newPos = CarSelectCam.transform.position;
         newPos.x = carpos;
@@ -36,18 +36,18 @@ public class moveCarSelectCam : MonoBehaviour {
 
     public void toRightCar()
     {
-        tmp = bCS.getNextCar();
+        car = bCS.getNextCar();
 
-        float carpos = tmp.transform.position.x;
+        float carpos = car.transform.position.x;
 
         newPos = CarSelectCam.transform.position;
         newPos.x = carpos;
     }
 	
 	void Start () {
-        tmp = bCS.getFirstCar();
+        car = bCS.getFirstCar();
 
-        float carpos = tmp.transform.position.x;
+        float carpos = car.transform.position.x;
 
         newPos = CarSelectCam.transform.position;
         newPos.x = carpos;
