@@ -44,7 +44,7 @@ public class spawnShots : MonoBehaviour {
     }
 
     AudioSource a;
-    GameObject tmp;
+    GameObject shot;
     BulletDamage bd;
 
     /// <summary>
@@ -70,15 +70,15 @@ public class spawnShots : MonoBehaviour {
 
     private void enableFX (bool enable)
     {
-        foreach (ParticleSystem ps in shootFx)
+        foreach (ParticleSystem fx in shootFx)
         {
             if (enable)
             {
-                ps.Play();
+                fx.Play();
             }
             else
             {
-                ps.Stop();
+                fx.Stop();
             }
         }
     }
@@ -120,11 +120,11 @@ public class spawnShots : MonoBehaviour {
     {
         if (__enabled == true)
         {
-            tmp = Instantiate(go);
-            tmp.transform.position = transform.position;
-            tmp.transform.parent = GarbageTag.garbageTransform;
+            shot = Instantiate(go);
+            shot.transform.position = transform.position;
+            shot.transform.parent = GarbageTag.garbageTransform;
 
-            bd = tmp.GetComponent<BulletDamage>();
+            bd = shot.GetComponent<BulletDamage>();
             if (bd != null)
             {
                 // With damageScale 1, a randomness factor of 1.05 and 4 loaded cores, a base
