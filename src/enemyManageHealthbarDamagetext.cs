@@ -57,7 +57,7 @@ public class enemyManageHealthbarDamagetext : MonoBehaviour {
             {
                 if (!isKill || showDamageAtOnehit || isCrit)
                 { 
-                    GameObject go = GameObject.Instantiate(goCombatText) as GameObject;
+                    GameObject go = GameObject.Instantiate(goCombatText);
                     go.transform.SetParent(GarbageTag.garbageTransform, false);
 
                     go.transform.position = this.gameObject.transform.position;

@@ -129,7 +129,7 @@ public class spawnShots : MonoBehaviour {
             {
                 // With damageScale 1, a randomness factor of 1.05 and 4 loaded cores, a base
                 // damage of 10 becomes 10 × 1.05 × 1.2 = 12.6.
-                bd.damage = ((double)ps.getWeaponDamage() * damageScale * getRandomnessFactor() * (1.0 + (double)EnergyCoreBank.getLastLoadedCores() * 0.05));
+                bd.damage = (ps.getWeaponDamage() * damageScale * getRandomnessFactor() * (1.0 + (double)EnergyCoreBank.getLastLoadedCores() * 0.05));
             }
         }
     }
@@ -141,8 +141,7 @@ public class spawnShots : MonoBehaviour {
     float getRandomnessFactor()
     {
         float f = Random.Range(0, damageRandomness);
-        float x = 1+ (f - (damageRandomness / 2));
-        return x;
+        return 1+ (f - (damageRandomness / 2));
     }
 
     int selectedID;
