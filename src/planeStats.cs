@@ -304,13 +304,13 @@ public class planeStats : MonoBehaviour {
 
 		param.__NextSubLevelUpgradeCost=param.__planeLevelBasedBaseUpgradeCost * Mathd.Pow (param.UpgradeCostIncreaseFactor, param.__sublevel);
 
-		double tmp=0;
+		double upgradeCost=0;
 
 		for(int i=param.__sublevel;i<10;i++)
 		{
-			tmp=param.__planeLevelBasedBaseUpgradeCost * Mathd.Pow (param.UpgradeCostIncreaseFactor, i);
+			upgradeCost=param.__planeLevelBasedBaseUpgradeCost * Mathd.Pow (param.UpgradeCostIncreaseFactor, i);
 
-			costList.Add (tmp);
+			costList.Add (upgradeCost);
 		}
 	}
 
