@@ -14,7 +14,7 @@ public class moveShot : MonoBehaviour {
 
 	Vector3 movedPosition;
 
-	float tmpDist,movedZ;
+	float stepDistance,movedZ;
 
 	Vector3 deltaPosition;
 
@@ -39,9 +39,9 @@ public class moveShot : MonoBehaviour {
 	{
 		if(__enabled)
 		{
-			tmpDist=playerRelativeSpeed*Time.fixedDeltaTime;
+			stepDistance=playerRelativeSpeed*Time.fixedDeltaTime;
 
-			moveBullet(tmpDist);
+			moveBullet(stepDistance);
 		}
 
 	}
