@@ -7,8 +7,8 @@ using UnityEngine;
 public class moveScriptXYZ : MonoBehaviour 
 {
 
-    public Vector3 speed = new Vector3(1, 1, 1);
-    public Vector3 direction = new Vector3(-1, 0, 0);
+    public Vector3 speed = Vector3.one;
+    public Vector3 direction = Vector3.left;
 
     private Vector3 movement;
 

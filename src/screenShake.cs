@@ -174,8 +174,8 @@ public class screenShake : MonoBehaviour {
 		
 		if(textTest && !(old_textTest))
 		{
-            Vector3 pos = new Vector3(0, 0, 0);
-			addMovingText("TEST!",100,textColor,2,pos,new Vector2(1f,1f));
+            Vector3 pos = Vector3.zero;
+			addMovingText("TEST!",100,textColor,2,pos,Vector2.one);
 			textTest = false;
 		}
 		old_textTest = textTest;
