@@ -11,9 +11,6 @@ public class sliderToVolume : MonoBehaviour {
 
     public void setVolume(float value)
     {
-        float tmpVolume = 0;
-
-        tmpVolume = value / volumeSlider.maxValue;
-        AudioListener.volume = tmpVolume;
+        AudioListener.volume = value / volumeSlider.maxValue;
     }
 }
