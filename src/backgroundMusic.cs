@@ -56,8 +56,7 @@ public class backgroundMusic : MonoBehaviour {
 		fadeSpeed = 0.1f / fadeDuration;
 
 		if (playRandomAtStart == true) {
-			int r = Random.Range(0, nrOfSources);
-			actualIndex = r;
+			actualIndex = Random.Range(0, nrOfSources);
 		} else {
 			actualIndex = 0;
 		}
