@@ -55,9 +55,8 @@ public class Share : MonoBehaviour
               AndroidJavaObject("android.content.Intent");
             intentObj.Call<AndroidJavaObject>("setAction", activity.GetStatic<string>("ACTION_SEND"));
             // File Object
-            string imagePath = destination;
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject fileObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + imagePath);
+            AndroidJavaObject fileObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + destination);
             intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_STREAM"), fileObject);
             intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_TEXT"), "You have to try this awesome game! ;)");
             intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_SUBJECT"), "Road Rush Racer");
