@@ -49,17 +49,17 @@ public class Share : MonoBehaviour
         // saved.
         if (!Application.isEditor)
         {
-            // Create Activity Object 
-            AndroidJavaClass activity = new AndroidJavaClass("android.content.Intent");
+            // Create Intent Object 
+            AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
             AndroidJavaObject intentObj = new
               AndroidJavaObject("android.content.Intent");
-            intentObj.Call<AndroidJavaObject>("setAction", activity.GetStatic<string>("ACTION_SEND"));
+            intentObj.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
             // File Object
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
             AndroidJavaObject fileObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + destination);
-            intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_STREAM"), fileObject);
-            intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_TEXT"), "You have to try this awesome game! ;)");
-            intentObj.Call<AndroidJavaObject>("putExtra", activity.GetStatic<string>("EXTRA_SUBJECT"), "Road Rush Racer");
+            intentObj.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), fileObject);
+            intentObj.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "You have to try this awesome game! ;)");
+            intentObj.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Road Rush Racer");
             intentObj.Call<AndroidJavaObject>("setType", "image/png");
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
