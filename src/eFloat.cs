@@ -71,9 +71,7 @@ public struct eFloat
 
     public static eFloat zero()
     {
-        eFloat ret = new eFloat(0f);
-
-        return ret;
+        return new eFloat(0f);
     }
 
     public void pow(int p)
@@ -85,7 +83,7 @@ public struct eFloat
         if (p > MaxExponent)
         {
             int mod = p % MaxExponent;
-            int third = p / MaxExponent;
+            int quotient = p / MaxExponent;
 
             float tFrac = fraction;
             int tExp = exponent;
@@ -95,14 +93,14 @@ public struct eFloat
             exponent = exponent * MaxExponent;
             shape();
 
-            if (third >= MaxExponent)
+            if (quotient >= MaxExponent)
             {
-                pow(third);
+                pow(quotient);
             }
             else
             {
-                fraction = Mathf.Pow(fraction, third);
-                exponent = exponent * third;
+                fraction = Mathf.Pow(fraction, quotient);
+                exponent = exponent * quotient;
                 shape();
             }
 
