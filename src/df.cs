@@ -21,7 +21,6 @@ public class df : MonoBehaviour
     public string toString(double nr)
     {
         int exponent = 0;
-        string ret = string.Empty;
         string ending = string.Empty;
 
         while (nr > 999)
@@ -56,23 +55,21 @@ public class df : MonoBehaviour
             ending = "e" + exponent.ToString();
         }
 
-        string num = string.Empty;
+        string numberText = string.Empty;
 
         if (nr < 9.995)
         {
-            num = nr.ToString("0.00");
+            numberText = nr.ToString("0.00");
         }
         else if (nr < 99.95)
         {
-            num = nr.ToString("0.0");
+            numberText = nr.ToString("0.0");
         }
         else
         {
-            num = nr.ToString("0");
+            numberText = nr.ToString("0");
         }
 
-        ret = num + " " + ending;
-
-        return ret;
+        return numberText + " " + ending;
     }
 }
