@@ -26,8 +26,8 @@ public class characterList : MonoBehaviour
 
     public void setAsSelection(GameObject character)
     {
-        CharacterConfig actone = character.GetComponent<CharacterConfig>();
-        SecurePlayerPrefs.SetString(selectionKey, actone.characterName);
+        CharacterConfig config = character.GetComponent<CharacterConfig>();
+        SecurePlayerPrefs.SetString(selectionKey, config.characterName);
     }
 
     public void setAsSelection(string characterName)
@@ -68,8 +68,8 @@ public class characterList : MonoBehaviour
         {
             // first Game start, create default key
 
-            CharacterConfig actone = actualElement.GetComponent<CharacterConfig>();
-            __loadedCharName = actone.characterName;
+            CharacterConfig config = actualElement.GetComponent<CharacterConfig>();
+            __loadedCharName = config.characterName;
 
             SecurePlayerPrefs.SetString(selectionKey, __loadedCharName);
         }
@@ -108,7 +108,6 @@ public class characterList : MonoBehaviour
     /// <summary>Get the CharacterConfig for the actual loaded Character.</summary>
     public CharacterConfig getActualLoadedCharacerConfig()
     {
-        CharacterConfig charConfig = actualElement.GetComponent<CharacterConfig>();
-        return charConfig;
+        return actualElement.GetComponent<CharacterConfig>();
     }
 }
