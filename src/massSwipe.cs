@@ -35,7 +35,7 @@ public class massSwipe : MonoBehaviour
     public lotterieManager lm;
     public bool randomActive;
     bool movementBlocked;
-    bool movementBlocked2;
+    bool movementBlockedUntilCleared;
     float LerpStartPosition;
     float LerpDuration;
     float positionLerpLeft = -1.0f;
@@ -45,8 +45,7 @@ public class massSwipe : MonoBehaviour
 
 	// Use this for initialization
 	void Start () {
-        float a = Screen.width;
-        scaleFactor = -1.0f / a;
+        scaleFactor = -1.0f / Screen.width;
 	}
 
     public void setPosition(float pos)
@@ -63,9 +62,9 @@ public class massSwipe : MonoBehaviour
     }
 
     int cnt = 0;
-    void tenthOfFixedUpdate()
+    void everyThirdFixedUpdate()
     {
-        if (!randomActive && pressed && !movementBlocked && !movementBlocked2)
+        if (!randomActive && pressed && !movementBlocked && !movementBlockedUntilCleared)
         {
             swipeSpeed = lastPosition - Input.mousePosition;
             lastPosition = Input.mousePosition;
@@ -88,7 +87,7 @@ public class massSwipe : MonoBehaviour
         cnt++;
         if (cnt >= 3)
         {
-            tenthOfFixedUpdate();
+            everyThirdFixedUpdate();
             cnt = 0;
         }
 
@@ -126,7 +125,7 @@ public class massSwipe : MonoBehaviour
 
                 if (!movementBlocked)
                 {
-                    if (!movementBlocked2)
+                    if (!movementBlockedUntilCleared)
                     {
                         if (pressed)
                         {
@@ -239,7 +238,7 @@ public class massSwipe : MonoBehaviour
     /// <param name="enable"></param>
     public void blockMovement(bool enable)
     {
-        movementBlocked2 = enable;
+        movementBlockedUntilCleared = enable;
     }
 
     public void blockMovement(float time)
