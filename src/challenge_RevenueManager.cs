@@ -54,7 +54,7 @@ public class challenge_RevenueManager : MonoBehaviour {
 
 	private string typeKey="typeKey";
 
-	private int rndKeys;
+	private int rolledKeys;
 
 	void Awake()
 	{
@@ -260,7 +260,7 @@ public class challenge_RevenueManager : MonoBehaviour {
 		}
 		if(r.type==rewardTyp.keys)
 		{
-			rndKeys=NrOfKeys;
+			rolledKeys=NrOfKeys;
 			rewardValueText=string.Empty+(NrOfKeys*multiplier).ToString()+" Keys";
 		}
 			
@@ -319,8 +319,8 @@ public class challenge_RevenueManager : MonoBehaviour {
 		}
 		if(r.type==rewardTyp.keys)
 		{
-			KeyBank.addKeys(rndKeys*multiplier); ;
-			rewardValueText=string.Empty+(rndKeys*multiplier).ToString()+" Keys";
+			KeyBank.addKeys(rolledKeys*multiplier); ;
+			rewardValueText=string.Empty+(rolledKeys*multiplier).ToString()+" Keys";
 		}
 	}
 
