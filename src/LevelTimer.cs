@@ -101,7 +101,7 @@ public class LevelTimer : MonoBehaviour {
                 __expiredTime++;
             }
 
-            __Percentage = (float)__expiredTime / (float)levelDuration;
+            __Percentage = __expiredTime / levelDuration;
 
             if (__Percentage>1)
             {

@@ -139,7 +139,7 @@ public class RasteredSpawner : MonoBehaviour {
 				foreach (enemySpawn es in actWave.waveElements) 
 				{
 					GameObject prefab = getRandomPoolElement (es.enemy);
-					GameObject go = Instantiate (prefab) as GameObject;
+					GameObject go = Instantiate (prefab);
 					go.transform.parent = spawnParent;
 					Vector3 position;
 					if (!es.randomSpawnPoint) 

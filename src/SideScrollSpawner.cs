@@ -80,7 +80,7 @@ public class SideScrollSpawner : MonoBehaviour {
 		{
 			int rnd = Random.Range(0,spawnElements.Length);
 		
-			GameObject newElement = Instantiate(spawnElements[rnd]) as GameObject;
+			GameObject newElement = Instantiate(spawnElements[rnd]);
 			
 			newElement.transform.parent = spawnParent;
 			
