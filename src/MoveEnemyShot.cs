@@ -16,8 +16,8 @@ public class MoveEnemyShot : MonoBehaviour
 
 	private void moveBullet(float relPos)
 	{
-		movedPosition = base.transform.position;
+		movedPosition = transform.position;
 		movedPosition.x -= relPos;
-		base.transform.position = movedPosition;
+		transform.position = movedPosition;
 	}
 }
