@@ -98,13 +98,13 @@ public class PowerUpBomb : MonoBehaviour
 	
 	private void bomb()
 	{
-		// Despite its name, this holds the Obstacle-tagged objects; the next line holds the
+		// This holds the Obstacle-tagged objects; the next line holds the
 		// Enemy-tagged ones.
-		GameObject[] EnemysRemaining = GameObject.FindGameObjectsWithTag("Obstacle");
-		GameObject[] ObstaclesRemaining = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] ObstaclesRemaining = GameObject.FindGameObjectsWithTag("Obstacle");
+		GameObject[] EnemysRemaining = GameObject.FindGameObjectsWithTag("Enemy");
 		
 		GameObject[] ObstaclesAndEnemiObstacles
-		= CreateCombinedArrayFrom(EnemysRemaining, ObstaclesRemaining);
+		= CreateCombinedArrayFrom(ObstaclesRemaining, EnemysRemaining);
 		
 		if (ObstaclesAndEnemiObstacles != null)
 		{
