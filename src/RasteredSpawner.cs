@@ -170,20 +170,20 @@ public class RasteredSpawner : MonoBehaviour {
 	/// </summary>
 	int getHSPoolMin()
 	{
-		int max = 0;
+		int min = 0;
 		if (endlessWaveConfiguration != null) {
 			if (endlessWaveConfiguration.Length > 0) {
 				int actScore = LevelKillCounter.getKillsEarned ();
 				foreach (_endlessWaveConfiguration c in endlessWaveConfiguration) {
 					if (actScore >= c.score) {
-						max = c.waveStart;
+						min = c.waveStart;
 					}
 				}
-				if (max < 0) {
-					max = 0;
+				if (min < 0) {
+					min = 0;
 				}
-				if (max > waves.Length) {
-					max = waves.Length;
+				if (min > waves.Length) {
+					min = waves.Length;
 				}
 			} 
 			else 
@@ -195,7 +195,7 @@ public class RasteredSpawner : MonoBehaviour {
 		{
 			return 0;
 		}
-		return max;
+		return min;
 	}
 
 	/// <summary>
@@ -236,18 +236,18 @@ public class RasteredSpawner : MonoBehaviour {
 	{
 		if (GameTypeManager.mode == GameTypeManager.gameType.highscoreMode) {
 			//aus den gefundenen rausholen
-			int rounded = Random.Range (getHSPoolMin (), getHSPoolMax ());
+			int waveIndex = Random.Range (getHSPoolMin (), getHSPoolMax ());
 
 			// The integer Random.Range excludes its maximum. For example, configurations {0: 0–3}
 			// and {50: 2–6} with 60 kills pick waves 2 to 5.
-			actWave = waves [rounded];
+			actWave = waves [waveIndex];
 			return;
 		} 
 		else 
 		{
 			// Outside highscore mode, every wave is equally likely.
-			int rounded = Random.Range(0,waves.Length);
-			actWave = waves[rounded];
+			int waveIndex = Random.Range(0,waves.Length);
+			actWave = waves[waveIndex];
 		}
 	}
 
@@ -261,9 +261,9 @@ public class RasteredSpawner : MonoBehaviour {
 	{
 		Vector3 erg;
 		int len = freeSpawnpoints.Count;
-		int rr = Random.Range (0, len);
-		erg = freeSpawnpoints [rr];
-		freeSpawnpoints.RemoveAt (rr);
+		int index = Random.Range (0, len);
+		erg = freeSpawnpoints [index];
+		freeSpawnpoints.RemoveAt (index);
 		return erg;
 	}
 
