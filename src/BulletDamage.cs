@@ -25,9 +25,9 @@ public class BulletDamage : MonoBehaviour {
 	}
 
 	double getCritFactor(){
-		double chargePercent = planeStats.instance.getCritChance ();
+		double critChance = planeStats.instance.getCritChance ();
 		float randomVal = UnityEngine.Random.Range (0f, 1f);
-		if (randomVal < chargePercent) {
+		if (randomVal < critChance) {
 			isCrit = true;
 			return planeStats.instance.getCritDamageMultiplier ();
 		}
