@@ -137,9 +137,9 @@ public class PlayerHealth : MonoBehaviour
 	{
 		if (explosionParticles != null)
 		{
-			GameObject ge_x = Instantiate(explosionParticles);
-			ge_x.transform.position = transform.position;
-			ge_x.transform.parent = GarbageTag.garbageTransform;
+			GameObject explosion = Instantiate(explosionParticles);
+			explosion.transform.position = transform.position;
+			explosion.transform.parent = GarbageTag.garbageTransform;
 		}
 		
 		damage(dmg);
