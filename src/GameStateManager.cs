@@ -149,8 +149,8 @@ public class GameStateManager : MonoBehaviour {
     }
 
     public void activateWeapons(bool enable){
-        GameObject[] go = GameObject.FindGameObjectsWithTag("Weapon");
-        foreach(GameObject g in go){
+        GameObject[] weapons = GameObject.FindGameObjectsWithTag("Weapon");
+        foreach(GameObject g in weapons){
             spawnShots ss = g.GetComponent<spawnShots>();
             if(ss!=null){
                 ss.setEnable(enable);
