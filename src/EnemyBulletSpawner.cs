@@ -9,7 +9,7 @@ public class EnemyBulletSpawner : MonoBehaviour {
     public float spawnDelay = 2f;
     public float percDamageFromTriggerDamage = 0.25f;
 
-    private GameObject tmp;
+    private GameObject bullet;
     private EnemyBulletDamage bd;
 
     private float enrageDelayFactor = 1f;
@@ -34,10 +34,10 @@ public class EnemyBulletSpawner : MonoBehaviour {
 
     void spawn(GameObject go){
 
-        tmp = Instantiate(go);
-        tmp.transform.position = transform.position;
-        tmp.transform.parent= GarbageTag.garbageTransform;
-        bd = tmp.GetComponent<EnemyBulletDamage>();
+        bullet = Instantiate(go);
+        bullet.transform.position = transform.position;
+        bullet.transform.parent= GarbageTag.garbageTransform;
+        bd = bullet.GetComponent<EnemyBulletDamage>();
         if(bd!=null){
             bd.damage = td.triggerDamage * percDamageFromTriggerDamage * enrageDamageFactor;
         }
