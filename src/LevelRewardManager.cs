@@ -157,13 +157,11 @@ public class LevelRewardManager : MonoBehaviour {
 
         //stepping through
         int index = 0;
-        int returnIndex = 0;
         foreach (var rew in rewards)
         {
             random -= rew.propability;
             if (random<0)
             {
-                returnIndex = index;
                 return rewards[index];
             }
 
