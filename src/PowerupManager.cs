@@ -305,7 +305,6 @@ public class PowerupManager : MonoBehaviour {
 	IEnumerator bombExpansion()
 	{
 		float actRadius = 0f;
-		float maxRadius = bombRadius;
 		int itterations = Mathf.RoundToInt(bombDuration * 10f);
 		int actItteration = 1;
 		while (actItteration <= itterations) 
