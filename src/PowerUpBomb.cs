@@ -111,16 +111,16 @@ public class PowerUpBomb : MonoBehaviour
 			
 			foreach (GameObject go in ObstaclesAndEnemiObstacles)
 			{
-				float disZ = 0.0f;
+				float distance = 0.0f;
 				
 				Vector3 P0 = go.gameObject.transform.position;
 				Vector3 Center = transform.position;
 				
 				Vector3 Dif = P0 - Center;
 				
-				disZ = Dif.magnitude; //disZ is the distance between P0 and P1 while P1 is the center of the explosion.
+				distance = Dif.magnitude; //distance is the distance between P0 and P1 while P1 is the center of the explosion.
 				
-				if(disZ <=__explosionDistance )
+				if(distance <=__explosionDistance )
 				{
 					if (explosionPrefab != null)
 					{
