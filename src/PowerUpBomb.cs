@@ -98,29 +98,29 @@ public class PowerUpBomb : MonoBehaviour
 	
 	private void bomb()
 	{
-		// Despite its name, this holds the Obstacle-tagged objects; the next line holds the
+		// This holds the Obstacle-tagged objects; the next line holds the
 		// Enemy-tagged ones.
-		GameObject[] EnemysRemaining = GameObject.FindGameObjectsWithTag("Obstacle");
-		GameObject[] ObstaclesRemaining = GameObject.FindGameObjectsWithTag("Enemy");
+		GameObject[] ObstaclesRemaining = GameObject.FindGameObjectsWithTag("Obstacle");
+		GameObject[] EnemysRemaining = GameObject.FindGameObjectsWithTag("Enemy");
 		
 		GameObject[] ObstaclesAndEnemiObstacles
-		= CreateCombinedArrayFrom(EnemysRemaining, ObstaclesRemaining);
+		= CreateCombinedArrayFrom(ObstaclesRemaining, EnemysRemaining);
 		
 		if (ObstaclesAndEnemiObstacles != null)
 		{
 			
 			foreach (GameObject go in ObstaclesAndEnemiObstacles)
 			{
-				float disZ = 0.0f;
+				float distance = 0.0f;
 				
 				Vector3 P0 = go.gameObject.transform.position;
 				Vector3 Center = transform.position;
 				
 				Vector3 Dif = P0 - Center;
 				
-				disZ = Dif.magnitude; //disZ is the distance between P0 and P1 while P1 is the center of the explosion.
+				distance = Dif.magnitude; //distance is the distance between P0 and P1 while P1 is the center of the explosion.
 				
-				if(disZ <=__explosionDistance )
+				if(distance <=__explosionDistance )
 				{
 					if (explosionPrefab != null)
 					{
