@@ -5,13 +5,11 @@ public class Mathd : MonoBehaviour
 {
 	public static double Lerp(double start, double target, double t)
 	{
-		double result = start * (1 - t) + target * t;
-		return result;
+		return start * (1 - t) + target * t;
 	}
 
 	public static double Pow(double x, double y)
 	{
-		double result = Math.Pow(x, y);
-		return result;
+		return Math.Pow(x, y);
 	}
 }
