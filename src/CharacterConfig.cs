@@ -32,8 +32,7 @@ public class CharacterConfig : MonoBehaviour
 
     public static modifier GetRandomEnum()
     {
-        System.Array A = System.Enum.GetValues(typeof(modifier));
-        modifier V = (modifier)A.GetValue(UnityEngine.Random.Range(0, A.Length));
-        return V;
+        System.Array values = System.Enum.GetValues(typeof(modifier));
+        return (modifier)values.GetValue(UnityEngine.Random.Range(0, values.Length));
     }
 }
