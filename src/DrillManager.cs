@@ -251,8 +251,7 @@ public class DrillManager : MonoBehaviour
         }
         else
         {
-            Color Rc = overHeatColor;
-            drillBackgroundImage.color = Rc;
+            drillBackgroundImage.color = overHeatColor;
 
             __isOptimal = false;
             drillSound.volume = 0;
@@ -333,16 +332,14 @@ public class DrillManager : MonoBehaviour
 
         if (speed < minOptRange)
         {
-            Color C = normalColor;
-            drillBackgroundImage.color = C;
+            drillBackgroundImage.color = normalColor;
 
             __drillOptimalHit = 0;
             __isOptimal = false;
 
         } else if (speed > maxOptRange)
         {
-            Color C = overHeatColor;
-            drillBackgroundImage.color = C;
+            drillBackgroundImage.color = overHeatColor;
 
             __drillOptimalHit = 0;
             __isOptimal = false;
@@ -354,8 +351,7 @@ public class DrillManager : MonoBehaviour
             float disFromLow = speed - minOptRange;
             float disPerc = disFromLow / oRSize;
 
-            Color C = optRangeMidColor;
-            drillBackgroundImage.color = C;
+            drillBackgroundImage.color = optRangeMidColor;
 
             __isOptimal = true;
             __drillOptimalHit = disPerc;
@@ -365,8 +361,7 @@ public class DrillManager : MonoBehaviour
             float disFromCenter = speed - optCenter;
             float disPerc = disFromCenter / oRSize;
 
-            Color C = optRangeMidColor;
-            drillBackgroundImage.color = C;
+            drillBackgroundImage.color = optRangeMidColor;
             __isOptimal = true;
             __drillOptimalHit = 1 - disPerc;
         }
