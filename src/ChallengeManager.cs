@@ -94,8 +94,8 @@ public class ChallengeManager : MonoBehaviour
 
         }
 
-        int ret = countActiveChallenges();
-        if (ret != 1)
+        int activeCount = countActiveChallenges();
+        if (activeCount != 1)
         {
             setRandomChallangeActive();
         }
@@ -186,14 +186,12 @@ public class ChallengeManager : MonoBehaviour
 
         float rand = UnityEngine.Random.Range(0, val);
         int cnt = 0;
-        int ret = 0;
         foreach (var challenge in __challenges)
         {
             rand -= challenge.propability;
             if (rand < 0)
             { 
-                ret = cnt;
-                return ret;
+                return cnt;
             }
             cnt++;
         }
@@ -209,7 +207,6 @@ public class ChallengeManager : MonoBehaviour
 
     public void setRandomChallangeActive()
     {
-        int size = __challenges.Length;
         int randChallenge = getRandomMission();
 
         //deactivate all
