@@ -51,7 +51,7 @@ public class SpawnDrillEnvironment : MonoBehaviour
 	public void respawnElement(GameObject go)
 	{
 		Destroy(__spawnedElement);
-		__spawnedElement = Instantiate(go) as GameObject;
+		__spawnedElement = Instantiate(go);
 		
 		__spawnedElement.transform.SetParent(this.gameObject.transform, false);
 		__spawnedElement.transform.localPosition= Vector3.zero;

@@ -9,7 +9,7 @@ public class SpawnDrillUpgradeElement : MonoBehaviour
 	{
 		
 		Destroy(__spawnedElement);
-		__spawnedElement = Instantiate(go) as GameObject;
+		__spawnedElement = Instantiate(go);
 		
 		__spawnedElement.transform.SetParent(this.gameObject.transform, false);
 		__spawnedElement.transform.localPosition= Vector3.zero;

@@ -18,7 +18,7 @@ public class SpawnLotteryPlayer : MonoBehaviour
 		if(__spawnedElement!= null)
 			Destroy(__spawnedElement);
 		
-		__spawnedElement = Instantiate(go) as GameObject;
+		__spawnedElement = Instantiate(go);
 		
 		__spawnedElement.transform.SetParent(this.gameObject.transform, false);
 		__spawnedElement.transform.position= this.gameObject.transform.position;
