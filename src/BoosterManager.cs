@@ -115,8 +115,8 @@ public class BoosterManager : MonoBehaviour {
 		booster b = new booster ();
 		b.restTime = boosterDuration;
 		b.modifier = CharacterConfig.modifier.none;
-		bool failsafe = false;
-		while(!failsafe){
+		bool found = false;
+		while(!found){
 			b.modifier = CharacterConfig.GetRandomEnum();
 			if (b.modifier != CharacterConfig.modifier.none
 				&& b.modifier != CharacterConfig.modifier.drillAutomatic
@@ -127,7 +127,7 @@ public class BoosterManager : MonoBehaviour {
 				&& b.modifier != CharacterConfig.modifier.motor
 				&& b.modifier != CharacterConfig.modifier.warehouse
 			) {
-				failsafe = true;
+				found = true;
 			}
 		}
 		if (bi != null) {
