@@ -64,12 +64,12 @@ public class BoosterImages : MonoBehaviour {
 	}
 
 	abilityInfo getInfo(CharacterConfig.modifier ccm){
-		int a = 0;
+		int index = 0;
 		foreach (abilityInfo ai in abilityInfos) {
 			if (ccm == ai.typ) {
-				return abilityInfos[a];
+				return abilityInfos[index];
 			}
-			a++;
+			index++;
 		}
 		return null;
 	}
