@@ -469,7 +469,7 @@ public class PlayerSelector : MonoBehaviour
         GameObject selectedObject = getSpawnedAndSelecedObject();
         for (i = 0; i < spawnedElements.Length; i++)
         {
-            p = (((float)i) * ElementDeltaVector) + offsetVector;
+            p = (i * ElementDeltaVector) + offsetVector;
             var dVec = (selectionCenter.transform.position - p) / mag;
             if (selectedObject == spawnedElements[i])
             {
@@ -500,7 +500,6 @@ public class PlayerSelector : MonoBehaviour
     void spawnAllSelectableObjects()
     {
         Vector3 t = selectionCenter.position;
-        String uaa ;
         for (int i = 0; i < players.Length; i++)
         {
             GameObject go = Instantiate(players[i], t, Quaternion.identity);
