@@ -286,7 +286,7 @@ public class DrillStats : MonoBehaviour
             Debug.LogError("Drill parameter needs a name!");
             return;
         }
-        SecurePlayerPrefs.SetInt(param.name + "_sublevel", Mathf.RoundToInt((float)param.__sublevel));
+        SecurePlayerPrefs.SetInt(param.name + "_sublevel", Mathf.RoundToInt(param.__sublevel));
     }
 
     #endregion
