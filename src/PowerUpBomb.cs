@@ -98,8 +98,6 @@ public class PowerUpBomb : MonoBehaviour
 	
 	private void bomb()
 	{
-		// This holds the Obstacle-tagged objects; the next line holds the
-		// Enemy-tagged ones.
 		GameObject[] ObstaclesRemaining = GameObject.FindGameObjectsWithTag("Obstacle");
 		GameObject[] EnemysRemaining = GameObject.FindGameObjectsWithTag("Enemy");
 		
